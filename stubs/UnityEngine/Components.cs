@@ -1,0 +1,198 @@
+// Stand-in for Unity's built-in components and assets. Rendering and sound hold their values and
+// draw or play nothing; there is no physics simulation: a Rigidbody moves by its velocity each fixed
+// step, and Physics.Raycast tests rays against the bounds of active colliders.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width, height;
+    }
+
+    public class Texture2D : Texture
+    {
+        public byte[] data;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public bool LoadImage(byte[] bytes) { data = bytes; return bytes != null && bytes.Length > 0; }
+    }
+
+    public class TextAsset : Object
+    {
+        public readonly string text;
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public Texture mainTexture;
+        public Material() { }
+        public Material(Material source)
+        {
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            mainTexture = source.mainTexture;
+            name = source.name;
+        }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
+        public void SetColor(string property, Color value) { colors[property] = value; }
+        public float GetFloat(string property) { float f; return floats.TryGetValue(property, out f) ? f : 0; }
+        public void SetFloat(string property, float value) { floats[property] = value; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material materialValue;
+        /// <summary>Each renderer gets its own material on first use, as Unity's instanced material.</summary>
+        public Material material { get { return materialValue ?? (materialValue = new Material()); } set { materialValue = value; } }
+        internal override void ResetClone()
+        {
+            if (materialValue != null) materialValue = new Material(materialValue);
+        }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = string.Empty;
+        public float characterSize = 1f;
+        public Color color = Color.white;
+    }
+
+    public class GUIText : Behaviour
+    {
+        public string text = string.Empty;
+        public Color color = Color.white;
+    }
+
+    public class AnimationClip : Object { }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        /// <summary>The clip most recently played or cross-faded to.</summary>
+        public string playing;
+        public void CrossFade(string animation, float fadeLength = 0.3f) { playing = animation; }
+        public bool Play(string animation) { playing = animation; return true; }
+        public bool Play() { playing = clip == null ? null : clip.name; return clip != null; }
+        public bool IsPlaying(string animation) { return playing == animation; }
+    }
+
+    public class AudioClip : Object { }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool mute, loop;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip shot) { }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic;
+        public float mass = 1f;
+        public Vector3 centerOfMass;
+    }
+
+    /// <summary>A box of the transform's size (its lossy scale) around its position.</summary>
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+
+    public class WheelCollider : Collider
+    {
+        public float motorTorque, brakeTorque, steerAngle, radius = 0.5f, suspensionDistance;
+        public float rpm;
+        /// <summary>Set by the host: no physics decides whether the wheel touches the ground.</summary>
+        public bool isGrounded = true;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Vector3 relativeVelocity;
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        {
+            hitInfo = new RaycastHit();
+            var ray = new Ray(origin, direction);
+            float best = maxDistance;
+            bool hit = false;
+            foreach (GameObject go in EngineHost.SceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Collider c in go.GetComponents<Collider>())
+                {
+                    float d;
+                    if (!c.enabled || c.isTrigger || !c.bounds.IntersectRay(ray, out d) || d > best) continue;
+                    best = d;
+                    hit = true;
+                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                }
+            }
+            return hit;
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in EngineHost.SceneObjects())
+                    if (go.tag == "MainCamera" && go.activeInHierarchy)
+                    {
+                        Camera c = go.GetComponent<Camera>();
+                        if (c != null && c.enabled) return c;
+                    }
+                return null;
+            }
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float aspect = (float)Screen.width / Screen.height;
+            float nx = 2f * position.x / Screen.width - 1f, ny = 2f * position.y / Screen.height - 1f;
+            if (orthographic)
+                return new Ray(transform.TransformPoint(new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, 0)), transform.forward);
+            float t = Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2);
+            return new Ray(transform.position, transform.TransformDirection(new Vector3(nx * t * aspect, ny * t, 1)));
+        }
+    }
+
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true;
+        public bool enabled = true;
+        public float minEmission, maxEmission;
+    }
+}

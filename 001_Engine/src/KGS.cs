@@ -44,7 +44,9 @@ public enum RaceType
     LapRace,
     Sprint,
     Knockout,
-    MultiPlayer
+    MultiPlayer,
+    None,
+    GhostRace
 }
 
 #endregion

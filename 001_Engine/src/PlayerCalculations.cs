@@ -133,8 +133,8 @@ public class PlayerCalculations : MonoBehaviour {
 		PlayerStartRotation = positionAndRotation.PlayerRotation;
 		startCoords = positionAndRotation.StartPositions;
 
-		if (PGS.ShareInstance.IsVideoKart) {
-			TempKart = (Kart)PGS.ShareInstance.VideoKartNumber;
+		if (PGS.IsVideoKart) {
+			TempKart = (Kart)PGS.VideoKartNumber;
 		} else {
 			TempKart = PGS.PlayerProgress.CurrentKart ;
 		}
@@ -180,14 +180,14 @@ public class PlayerCalculations : MonoBehaviour {
 			// placed; the ghost placement below leaves for the main menu if fewer than three are
 			// in use.
 			for(int i=0;i<3;i++)
-				PGS.ShareInstance.LoadGhostData (PGS.ShareInstance.GhostFileNames[i],
-				                                       PGS.ShareInstance.RandomNamesSetted[i]);
+				PGS.LoadGhostData (PGS.GhostFileNames[i],
+				                                       PGS.RandomNamesSetted[i]);
 		} 
 
 		// The three ghost files are deleted after loading in every race type, so each race has to
 		// fetch them anew.
 		for(int i=0;i<3;i++)
-			System.IO.File.Delete(IxlaVel.Gaming.Engine.IO.File.DataPath() + PGS.ShareInstance.GhostFileNames[i]+".xml");
+			System.IO.File.Delete(IxlaVel.Gaming.Engine.IO.File.DataPath() + PGS.GhostFileNames[i]+".xml");
 
 
 
@@ -199,7 +199,7 @@ public class PlayerCalculations : MonoBehaviour {
 			Destroy (GameObject.FindWithTag ("Player"));
 
 			player = Instantiate (temp) as GameObject;
-			player.name = PGS.ShareInstance.CurrentProfile.FirstName;
+			player.name = PGS.CurrentProfile.FirstName;
 			if(PGS.PlayerProgress.CurrentRace == RaceType.Knockout) {
 				// In knockout the player takes start slot 4, so the three rivals fill slots 0, 1
 				// and 3 (i + 1 once i reaches 2), and slot 2 is left empty.
@@ -281,7 +281,7 @@ public class PlayerCalculations : MonoBehaviour {
 		case RaceType.Sprint:
 			Destroy (GameObject.FindWithTag ("Player"));
 			player = Instantiate (temp) as GameObject;
-			player.name = PGS.ShareInstance.CurrentProfile.FirstName;
+			player.name = PGS.CurrentProfile.FirstName;
 			player.transform.position = startCoords[0];
 			
 			if(PGS.PlayerProgress.CurrentTrack == Track.Track3)
@@ -324,7 +324,7 @@ public class PlayerCalculations : MonoBehaviour {
 		case RaceType.GhostRace:
 			Destroy (GameObject.FindWithTag ("Player"));
 				player = Instantiate (temp) as GameObject;
-				player.name = PGS.ShareInstance.CurrentProfile.FirstName;
+				player.name = PGS.CurrentProfile.FirstName;
 				player.transform.position = startCoords[4];
 				player.transform.eulerAngles = PlayerStartRotation;
 				player.GetComponent<RacerCalculations>().Initialize();
@@ -340,16 +340,16 @@ public class PlayerCalculations : MonoBehaviour {
 			{
 				// With fewer than three ghosts in use the race cannot be set up, so the player is
 				// sent back to the main menu and Awake stops here.
-				if(PGS.ShareInstance.InUseGhostData.Count<3)
+				if(PGS.InUseGhostData.Count<3)
 				{
 					EtceteraAndroid.showAlert("ServerError!","Please try again" ,"Ok");
 					KGS.NextScene = "MainMenu";		
-					PGS.ShareInstance.SavePlayerPreferences();
+					PGS.SavePlayerPreferences();
 					Application.LoadLevel ("WaitScene");
 					return;
 				}
-				GameObject AI = Instantiate(Resources.Load("Prefabs/Karts/" + PGS.ShareInstance.InUseGhostData[i].kart.ToString()) as GameObject) as GameObject;
-				AI.name = PGS.ShareInstance.InUseGhostData[i].PlayerName;
+				GameObject AI = Instantiate(Resources.Load("Prefabs/Karts/" + PGS.InUseGhostData[i].kart.ToString()) as GameObject) as GameObject;
+				AI.name = PGS.InUseGhostData[i].PlayerName;
 				AI.tag = "Ghost";
 				// Ghosts use start slots 0, 1 and 3, since the player holds slot 4.
 				if(i<2) {
@@ -377,7 +377,7 @@ public class PlayerCalculations : MonoBehaviour {
 		default:
 			Destroy (GameObject.FindWithTag ("Player"));
 			player = Instantiate (temp) as GameObject;
-			player.name = PGS.ShareInstance.CurrentProfile.FirstName;
+			player.name = PGS.CurrentProfile.FirstName;
 			player.transform.position = PlayerStartPosition;
 			if(PGS.PlayerProgress.CurrentTrack == Track.Track3)
 			{
@@ -391,8 +391,7 @@ public class PlayerCalculations : MonoBehaviour {
 			player.transform.eulerAngles = PlayerStartRotation;
 			player.GetComponent<RacerCalculations>().Initialize();
 			
-			GameObject mapDotP = GameObject.Find("PlayerDot");
-			GameObject mapDot;
+			mapDotP = GameObject.Find("PlayerDot");
 			mapDot = Instantiate (mapDotP);
 			mapDot.GetComponent<MapScript>().Target = player.transform;
 			mapDot.GetComponent<MapScript>().IsMappingStart = true;
@@ -471,7 +470,7 @@ public class PlayerCalculations : MonoBehaviour {
 			IsRaceOver = true;
 			StartCoroutine(RaceCompletion());
 		}
-		if (PGS.ShareInstance.PlayerProgress.CurrentRace == RaceType.Knockout) {
+		if (PGS.PlayerProgress.CurrentRace == RaceType.Knockout) {
 			if(!IsRaceFinished)
 			{
 				if (IsReadyGo)
@@ -600,7 +599,7 @@ public class PlayerCalculations : MonoBehaviour {
 		case ControlPad.Steer_AutoAccel_Brake :	SelectedControl.position = new Vector3(Control4.position.x + 0.017f, SelectedControl.position.y, SelectedControl.position.z);	break;
 		}
 		NotificationCentre.Me.PostNotification (this, "SetControl");
-		PGS.ShareInstance.SavePlayerPreferences ();
+		PGS.SavePlayerPreferences ();
 	}
 
 	void RestartGame()
@@ -631,7 +630,7 @@ public class PlayerCalculations : MonoBehaviour {
 
 	void ShowKnockoutText()
 	{
-		if(PGS.ShareInstance.PlayerProgress.CurrentRace == RaceType.Knockout && IsReadyGo)
+		if(PGS.PlayerProgress.CurrentRace == RaceType.Knockout && IsReadyGo)
 			KnockOutTimerText.GetComponent<Renderer>().enabled = true;
 		else
 			KnockOutTimerText.GetComponent<Renderer>().enabled = false;
@@ -778,26 +777,26 @@ public class PlayerCalculations : MonoBehaviour {
 		// Play time is taken from real time since Awake, so it includes paused time and the finish
 		// screens.
 		playTime = Time.realtimeSinceStartup - startTime;
-		PGS.ShareInstance.fuseboxTable.Clear ();
-		switch(PGS.ShareInstance.PlayerProgress.SelectedLeague)
+		PGS.fuseboxTable.Clear ();
+		switch(PGS.PlayerProgress.SelectedLeague)
 		{
-		case 0:PGS.ShareInstance.League1PlayTime+= playTime;break;
-		case 1:PGS.ShareInstance.League2PlayTime+= playTime;break;
-		case 2:PGS.ShareInstance.League3PlayTime+= playTime;break;
-		case 3:PGS.ShareInstance.League4PlayTime+= playTime;break;
+		case 0:PGS.League1PlayTime+= playTime;break;
+		case 1:PGS.League2PlayTime+= playTime;break;
+		case 2:PGS.League3PlayTime+= playTime;break;
+		case 3:PGS.League4PlayTime+= playTime;break;
 		}
-		PGS.ShareInstance.FuseAPIData.Add(PGS.PlayerProgress.CurrentRace.ToString(),KGS.GetPlayTimeZone(playTime));
-		FlurryAnalytics.logEvent ("Race Play Time",PGS.ShareInstance.FuseAPIData);
-		PGS.ShareInstance.fuseboxTable.Clear ();
+		PGS.FuseAPIData.Add(PGS.PlayerProgress.CurrentRace.ToString(),KGS.GetPlayTimeZone(playTime));
+		FlurryAnalytics.logEvent ("Race Play Time",PGS.FuseAPIData);
+		PGS.fuseboxTable.Clear ();
 		
-		PlayGameServices.submitScore(PGS.ShareInstance.androidGameCenterBestScoreIDS[(int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track], Score);
-		PGS.ShareInstance.SavePlayerPreferences();
+		PlayGameServices.submitScore(PGS.androidGameCenterBestScoreIDS[(int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track], Score);
+		PGS.SavePlayerPreferences();
 	}
 	
 	void GetWaypoints()
 	{
 		
-		if (PGS.ShareInstance.PlayerProgress.CurrentRace != RaceType.MultiPlayer) {
+		if (PGS.PlayerProgress.CurrentRace != RaceType.MultiPlayer) {
 			potentialWaypoints = waypointContainer.GetComponentsInChildren<Transform> ();
 			potentialWaypointsAlternate = waypointContainerAlternate.GetComponentsInChildren<Transform> ();
 		} else {
@@ -815,7 +814,7 @@ public class PlayerCalculations : MonoBehaviour {
 			waypointsAlternate.Add(waypointContainerAlternate.transform.FindChild(tempNum+" 1"));
 		}
 		// Multiplayer uses the main path for both lines.
-		if (PGS.ShareInstance.PlayerProgress.CurrentRace == RaceType.MultiPlayer) {
+		if (PGS.PlayerProgress.CurrentRace == RaceType.MultiPlayer) {
 			waypointsAlternate = waypoints;
 		} 
 	}

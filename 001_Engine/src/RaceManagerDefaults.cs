@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using IxlaVel.Gaming.Engine;
 using IxlaVel.Gaming.Engine.IO;
-using IxlaVel.Gaming.Engine.Audio;
-using IxlaVel.Gaming.Engine.Containers;
 using UnityEngine;
 using System.IO;
 
@@ -456,7 +454,7 @@ public class RaceManagerDefaults {
         info1.CurrentRaceIndex = 0;
         // The prize list is ordered by finishing place, with index 0 for first. Here first place
         // pays 250 and sixth pays 25, against an entry fee of 50.
-        info1.raceProperty.Add (GetRaceProperty (Track.Spithead, RaceType.Timetrial, 50, AIDifficulty.Easy, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track1, RaceType.Knockout, 50, AIDifficulty.Easy, new List<int> () {
             250,
             150,
             100,
@@ -464,7 +462,7 @@ public class RaceManagerDefaults {
             50,
             25
         }));
-        info1.raceProperty.Add (GetRaceProperty (Track.Southampton, RaceType.Tournment, 100, AIDifficulty.Easy, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track2, RaceType.LapRace, 100, AIDifficulty.Easy, new List<int> () {
             500,
             250,
             200,
@@ -474,11 +472,11 @@ public class RaceManagerDefaults {
         }));
         // This race lists only two prizes, so only the first two places pay: 1000 and 250 against
         // a fee of 150.
-        info1.raceProperty.Add (GetRaceProperty (Track.Beaulieu, RaceType.Single, 150, AIDifficulty.Normal, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track3, RaceType.Sprint, 150, AIDifficulty.Normal, new List<int> () {
             1000,
             250
         }));
-        info1.raceProperty.Add (GetRaceProperty (Track.Spithead, RaceType.Tournment, 50, AIDifficulty.Easy, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track1, RaceType.LapRace, 50, AIDifficulty.Easy, new List<int> () {
             250,
             150,
             100,
@@ -486,7 +484,7 @@ public class RaceManagerDefaults {
             50,
             25
         }));
-        info1.raceProperty.Add (GetRaceProperty (Track.Southampton, RaceType.Single, 100, AIDifficulty.Easy, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track2, RaceType.Sprint, 100, AIDifficulty.Easy, new List<int> () {
             500,
             250,
             200,
@@ -494,7 +492,7 @@ public class RaceManagerDefaults {
             100,
             50
         }));
-        info1.raceProperty.Add (GetRaceProperty (Track.Beaulieu, RaceType.Timetrial, 100, AIDifficulty.Easy, new List<int> () {
+        info1.raceProperty.Add (GetRaceProperty (Track.Track3, RaceType.Knockout, 100, AIDifficulty.Easy, new List<int> () {
             500,
             250,
             200,
@@ -508,7 +506,7 @@ public class RaceManagerDefaults {
         // Group 2 raises the fees to 100 to 200, with first prizes up to 1250.
         TrackAndRaceInformation info2 = GetTrackAndRaceInfo ();
         info2.CurrentRaceIndex = 0;
-        info2.raceProperty.Add (GetRaceProperty (Track.Portsmouth, RaceType.Tournment, 150, AIDifficulty.Easy, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track4, RaceType.LapRace, 150, AIDifficulty.Easy, new List<int> () {
             700,
             350,
             250,
@@ -517,11 +515,11 @@ public class RaceManagerDefaults {
             100
         }));
         // A two-place payout: 1250 for first and 350 for second, for a fee of 200.
-        info2.raceProperty.Add (GetRaceProperty (Track.Isle_of_White, RaceType.Single, 200, AIDifficulty.Easy, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track5, RaceType.Sprint, 200, AIDifficulty.Easy, new List<int> () {
             1250,
             350
         }));
-        info2.raceProperty.Add (GetRaceProperty (Track.wight_Climb, RaceType.Timetrial, 100, AIDifficulty.Normal, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track6, RaceType.Knockout, 100, AIDifficulty.Normal, new List<int> () {
             450,
             270,
             200,
@@ -529,11 +527,11 @@ public class RaceManagerDefaults {
             100,
             50
         }));
-        info2.raceProperty.Add (GetRaceProperty (Track.Portsmouth, RaceType.Single, 200, AIDifficulty.Normal, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track4, RaceType.Sprint, 200, AIDifficulty.Normal, new List<int> () {
             1250,
             350
         }));
-        info2.raceProperty.Add (GetRaceProperty (Track.Isle_of_White, RaceType.Tournment, 100, AIDifficulty.Normal, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track5, RaceType.LapRace, 100, AIDifficulty.Normal, new List<int> () {
             450,
             270,
             200,
@@ -541,7 +539,7 @@ public class RaceManagerDefaults {
             100,
             50
         }));
-        info2.raceProperty.Add (GetRaceProperty (Track.wight_Climb, RaceType.Timetrial, 100, AIDifficulty.Normal, new List<int> () {
+        info2.raceProperty.Add (GetRaceProperty (Track.Track6, RaceType.Knockout, 100, AIDifficulty.Normal, new List<int> () {
             450,
             270,
             200,
@@ -555,11 +553,11 @@ public class RaceManagerDefaults {
         // Group 3 charges fees of 150 to 250, with first prizes up to 1600.
         TrackAndRaceInformation info3 = GetTrackAndRaceInfo ();
         info3.CurrentRaceIndex = 0;
-        info3.raceProperty.Add (GetRaceProperty (Track.Swanage, RaceType.Single, 250, AIDifficulty.Easy, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track7, RaceType.Sprint, 250, AIDifficulty.Easy, new List<int> () {
             1600,
             400
         }));
-        info3.raceProperty.Add (GetRaceProperty (Track.Handfast, RaceType.Tournment, 150, AIDifficulty.Normal, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track8, RaceType.LapRace, 150, AIDifficulty.Normal, new List<int> () {
             750,
             450,
             350,
@@ -567,7 +565,7 @@ public class RaceManagerDefaults {
             150,
             100
         }));
-        info3.raceProperty.Add (GetRaceProperty (Track.Poole_Harbour, RaceType.Timetrial, 200, AIDifficulty.Normal, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track9, RaceType.Knockout, 200, AIDifficulty.Normal, new List<int> () {
             1000,
             500,
             400,
@@ -577,11 +575,11 @@ public class RaceManagerDefaults {
         }));
         // Only two places pay here, 1600 and 400, while the other races in this group pay six
         // places.
-        info3.raceProperty.Add (GetRaceProperty (Track.Swanage, RaceType.Tournment, 250, AIDifficulty.Normal, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track7, RaceType.LapRace, 250, AIDifficulty.Normal, new List<int> () {
             1600,
             400
         }));
-        info3.raceProperty.Add (GetRaceProperty (Track.Handfast, RaceType.Single, 150, AIDifficulty.Normal, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track8, RaceType.Sprint, 150, AIDifficulty.Normal, new List<int> () {
             750,
             450,
             350,
@@ -589,7 +587,7 @@ public class RaceManagerDefaults {
             150,
             100
         }));
-        info3.raceProperty.Add (GetRaceProperty (Track.Poole_Harbour, RaceType.Timetrial, 150, AIDifficulty.Normal, new List<int> () {
+        info3.raceProperty.Add (GetRaceProperty (Track.Track9, RaceType.Knockout, 150, AIDifficulty.Normal, new List<int> () {
             750,
             450,
             350,
@@ -604,7 +602,7 @@ public class RaceManagerDefaults {
         // 2050.
         TrackAndRaceInformation info4 = GetTrackAndRaceInfo ();
         info4.CurrentRaceIndex = 0;
-        info4.raceProperty.Add (GetRaceProperty (Track.Bridport, RaceType.Tournment, 200, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track10, RaceType.LapRace, 200, AIDifficulty.Normal, new List<int> () {
             1150,
             700,
             550,
@@ -613,11 +611,11 @@ public class RaceManagerDefaults {
             150
         }));
         // The largest first prize in the career, 2050, for the highest fee, 300.
-        info4.raceProperty.Add (GetRaceProperty (Track.Weymouth, RaceType.Single, 300, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track11, RaceType.Sprint, 300, AIDifficulty.Normal, new List<int> () {
             2050,
             550
         }));
-        info4.raceProperty.Add (GetRaceProperty (Track.Portland, RaceType.Timetrial, 250, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track12, RaceType.Knockout, 250, AIDifficulty.Normal, new List<int> () {
             1400,
             700,
             650,
@@ -625,7 +623,7 @@ public class RaceManagerDefaults {
             350,
             200
         }));
-        info4.raceProperty.Add (GetRaceProperty (Track.Bridport, RaceType.Single, 200, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track10, RaceType.Sprint, 200, AIDifficulty.Normal, new List<int> () {
             1150,
             700,
             550,
@@ -633,7 +631,7 @@ public class RaceManagerDefaults {
             250,
             150
         }));
-        info4.raceProperty.Add (GetRaceProperty (Track.Weymouth, RaceType.Tournment, 250, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track11, RaceType.LapRace, 250, AIDifficulty.Normal, new List<int> () {
             1400,
             700,
             650,
@@ -641,7 +639,7 @@ public class RaceManagerDefaults {
             350,
             200
         }));
-        info4.raceProperty.Add (GetRaceProperty (Track.Portland, RaceType.Timetrial, 250, AIDifficulty.Normal, new List<int> () {
+        info4.raceProperty.Add (GetRaceProperty (Track.Track12, RaceType.Knockout, 250, AIDifficulty.Normal, new List<int> () {
             1400,
             700,
             650,

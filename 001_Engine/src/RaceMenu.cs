@@ -169,7 +169,7 @@ public class RaceMenu : MonoBehaviour
         // when the race does not load.
         _PGS.PlayerProgress.CurrentTrack = (Track)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track;
         _PGS.PlayerProgress.CurrentKart = (Kart)selectedKart;
-        _PGS.PlayerProgress.CurrentRace = (Race)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].race;
+        _PGS.PlayerProgress.CurrentRace = (RaceType)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].race;
         KGS.NextScene = KGS.GetTrackName(_PGS.PlayerProgress.CurrentTrack);
         // Saved before the possible early return, so the choice survives the video offer.
         _PGS.SavePlayerPreferences();

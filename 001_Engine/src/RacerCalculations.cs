@@ -8,7 +8,6 @@ using Prime31;
 using UnityEngine;
 using UnityStandardAssets.Vehicles.Car;
 using Random = UnityEngine.Random;
-using PGS = IxlaVel.Gaming.Engine._PGS;
 
 public class RacerCalculations : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 [Serializable]
 public partial class rampDownParticle : MonoBehaviour
 {
+    public float rampDownTime, delayTime, delayPlusTime, origMinEmission, origMaxEmission;
     public rampDownParticle() => rampDownTime = 1;
     public virtual void  Start()
     {

@@ -10,10 +10,8 @@ using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 using UnityEngine;
-using scal = IxlaVel.Gaming.Util.Util;
 using System.ComponentModel;
 using System.IO;
-using com.ootii.Cameras;
 
 namespace IxlaVel.Gaming.Engine
 {

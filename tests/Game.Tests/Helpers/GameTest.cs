@@ -1,0 +1,97 @@
+// The tests' host: before each test it clears the engine stand-in's scene, the plugin stand-ins,
+// the game's static state and the data folder; it records the log and runs frames.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly List<string> Log = new List<string>();
+        protected readonly string DataFolder;
+
+        protected GameTest()
+        {
+            EngineHost.Reset();
+            PluginHost.Reset();
+            ResetStatics(typeof(PGS).Assembly);
+            DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataFolder);
+            Application.persistentDataPath = DataFolder;
+            Debug.writeToConsole = false;
+            Application.logMessageReceived += Record;
+        }
+
+        void Record(string message, string stack, LogType type) { Log.Add(message); }
+
+        /// <summary>Clears the scene as a level change from outside would; the game's statics, the
+        /// data folder and the log stay.</summary>
+        protected void NewScene()
+        {
+            EngineHost.Reset();
+            Application.persistentDataPath = DataFolder;
+            Application.logMessageReceived += Record;
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            Directory.Delete(DataFolder, true);
+        }
+
+        /// <summary>Every static field of the game back to its declared value, as in a fresh process.</summary>
+        static void ResetStatics(Assembly assembly)
+        {
+            foreach (Type type in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+                }
+                if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+            }
+        }
+
+        protected bool Logged(string text) { return Log.Any(line => line.Contains(text)); }
+
+        protected int CountLogged(string text) { return Log.Count(line => line.Contains(text)); }
+
+        /// <summary>Runs frames of 1/50 s until the seconds have passed.</summary>
+        protected static void Run(float seconds) { EngineHost.Run(seconds); }
+
+        /// <summary>
+        /// An object built as a scene holds it: created inactive, its components added and set up,
+        /// then activated, which wakes them.
+        /// </summary>
+        protected static GameObject Build(string name, Action<GameObject> setUp = null, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent, false);
+            if (setUp != null) setUp(go);
+            go.SetActive(true);
+            return go;
+        }
+
+        /// <summary>A plain scene object with the given components.</summary>
+        protected static GameObject Make(string name, params Type[] components)
+        {
+            return Build(name, go => { foreach (Type c in components) go.AddComponent(c); });
+        }
+
+        /// <summary>Starts the game as its startup scene does, and runs until it hands over.</summary>
+        protected static void StartGame()
+        {
+            StartupScene.Build();
+            StartupScene.RunUntilLevelChanges(5);
+        }
+    }
+}

@@ -473,13 +473,13 @@ public class RaceMenu : MonoBehaviour
 
         // Pointers 0..4 preview the next race. Example: pointer 2 names race 3 and its track.
         // Pointer 5 is the reward race: for leagues 0..2 it names the next league and a kart.
-        // Example: league 0 gives "Unlocks League 1 and" plus GetKartName("Kart1"). League 3 shows
+        // Example: league 0 gives "Unlocks League 2 and" plus GetKartName("Kart2"). League 3 shows
         // the championship text.
         if (KGS.CurrentRacePointer <= 5)
             InfoText.text = KGS.CurrentRacePointer < 5
                 ? "Unlocks " + KGS.GetRaceName(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].race) + " on " +
                   KGS.GetTrackNameWithoutNumber(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track) + " track"
-                : KGS.SelectedLeague != 3 ? "Reward race : Unlocks League " + (KGS.SelectedLeague + 1) + " and " + KGS.GetKartName("Kart" + (KGS.SelectedLeague + 1)) : "Claim the championship!";
+                : KGS.SelectedLeague != 3 ? "Reward race : Unlocks League " + (KGS.SelectedLeague + 2) + " and " + KGS.GetKartName("Kart" + (KGS.SelectedLeague + 2)) : "Claim the championship!";
         // Finishing league n unlocks kart n. This is applied on every redraw and then saved below,
         // so kart unlocks follow league progress.
         if (_PGS.PlayerProgress.IsLeague1Finished)

@@ -272,7 +272,7 @@ namespace IxlaVel.Gaming.Engine
         private void remoteNotificationReceivedAtLaunchEvent(System.Collections.IDictionary dict)
         {
             FuseAPIData.Clear();
-            foreach (KeyValuePair<string, string> item in dict)
+            foreach (DictionaryEntry item in dict)
             {
                 FuseAPIData.Add((string)item.Key, (string)item.Value);
             }
@@ -282,7 +282,7 @@ namespace IxlaVel.Gaming.Engine
         private void remoteNotificationReceivedEvent(System.Collections.IDictionary dict)
         {
             FuseAPIData.Clear();
-            foreach (KeyValuePair<string, string> item in dict)
+            foreach (DictionaryEntry item in dict)
             {
                 FuseAPIData.Add((string)item.Key, (string)item.Value);
             }

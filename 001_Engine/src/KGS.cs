@@ -205,7 +205,7 @@ public class KGS : MonoBehaviour
     /// </summary>
     public static string GetPlayTimeZone(float time)
     {
-        if (time < 1.000f)
+        if (time <= 1.000f)
         {
             return "<0 min";
         }

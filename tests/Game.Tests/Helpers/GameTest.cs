@@ -32,10 +32,11 @@ namespace Game.Tests
 
         void Record(string message, string stack, LogType type) { Log.Add(message); }
 
-        /// <summary>Clears the scene as a level change from outside would; the game's statics, the
-        /// data folder and the log stay.</summary>
+        /// <summary>Clears the scene as a level change from outside would (its objects are disabled,
+        /// then gone); the game's statics, the data folder and the log stay.</summary>
         protected void NewScene()
         {
+            for (Transform t; (t = UnityEngine.Object.FindObjectOfType<Transform>()) != null;) t.root.gameObject.SetActive(false);
             EngineHost.Reset();
             Application.persistentDataPath = DataFolder;
             Application.logMessageReceived += Record;

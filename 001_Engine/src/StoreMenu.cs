@@ -65,7 +65,7 @@ public class StoreMenu : MonoBehaviour
             GameObject.Find("Purchase4text").GetComponent<TextMesh>().text = "Unlocked";
         }
 
-        if (_PGS.PlayerProgress.IsShowAds == false)
+        if (_PGS.PlayerProgress.IsGameShowAds == false)
         {
             GameObject.Find("Purchase5text").GetComponent<TextMesh>().characterSize = 0.09f;
             GameObject.Find("Purchase5text").GetComponent<TextMesh>().text = "Purchased";

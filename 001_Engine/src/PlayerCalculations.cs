@@ -712,15 +712,15 @@ public class PlayerCalculations : MonoBehaviour {
 		switch (RacePos) {
 		case 1:
 			Score += 500;
-			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [PGS.PlayerProgress.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Gold;
+			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Gold;
 			break;
 		case 2:
 			Score += 250;
-			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [PGS.PlayerProgress.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Silver;
+			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Silver;
 			break;
 		case 3:
 			Score += 150;
-			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [PGS.PlayerProgress.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Bronze;
+			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Bronze;
 			break;
 		case 4:
 			Score += 100;
@@ -761,7 +761,7 @@ public class PlayerCalculations : MonoBehaviour {
 				// next track as unlocked.
 				if (KGS.CurrentRacePointer == 5) {
 					ButtonEventArgs args = new ButtonEventArgs ();
-					args.Data = PGS.PlayerProgress.SelectedLeague.ToString ();
+					args.Data = (KGS.SelectedLeague + 1).ToString ();
 					NotificationCentre.Me.PostNotification (new IxlaVel.Gaming.Engine.Notification (this, "BringKartUnlock", args));
 				} else {
 					ButtonEventArgs args = new ButtonEventArgs ();
@@ -777,7 +777,7 @@ public class PlayerCalculations : MonoBehaviour {
 		// Play time is taken from real time since Awake, so it includes paused time and the finish
 		// screens.
 		playTime = Time.realtimeSinceStartup - startTime;
-		PGS.fuseboxTable.Clear ();
+		PGS.FuseAPIData.Clear ();
 		switch(PGS.PlayerProgress.SelectedLeague)
 		{
 		case 0:PGS.League1PlayTime+= playTime;break;
@@ -789,7 +789,7 @@ public class PlayerCalculations : MonoBehaviour {
 		FlurryAnalytics.logEvent ("Race Play Time",PGS.FuseAPIData);
 		PGS.fuseboxTable.Clear ();
 		
-		PlayGameServices.submitScore(PGS.androidGameCenterBestScoreIDS[(int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track], Score);
+		PlayGameServices.submitScore(PGS.androidGameCenterBestScoreIDS[(int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track], Score);
 		PGS.SavePlayerPreferences();
 	}
 	

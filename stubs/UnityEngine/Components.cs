@@ -143,11 +143,11 @@ namespace UnityEngine
             bool hit = false;
             foreach (GameObject go in EngineHost.SceneObjects())
             {
-                if (!go.activeInHierarchy) continue;
-                foreach (Collider c in go.GetComponents<Collider>())
+                foreach (Component component in go.components)
                 {
+                    var c = component as Collider;
                     float d;
-                    if (!c.enabled || c.isTrigger || !c.bounds.IntersectRay(ray, out d) || d > best) continue;
+                    if (c == null || c.destroyed || !c.enabled || c.isTrigger || !go.activeInHierarchy || !c.bounds.IntersectRay(ray, out d) || d > best) continue;
                     best = d;
                     hit = true;
                     hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };

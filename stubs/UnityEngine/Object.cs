@@ -58,8 +58,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clones a GameObject tree with its components: references that point inside the tree are
-        /// re-pointed at the copies, lists and arrays of objects are copied, anything else is shared.
+        /// Clones a GameObject tree with its components (scripts as CopyScript says): references that
+        /// point inside the tree are re-pointed at the copies, lists and arrays of objects are copied,
+        /// anything else is shared.
         /// </summary>
         static Object Clone(Object original)
         {
@@ -84,7 +85,7 @@ namespace UnityEngine
             map[source] = copy;
             foreach (Component c in source.components)
             {
-                Component cc = c is Transform ? copy.transform : (Component)c.MemberwiseClone();
+                Component cc = c is Transform ? copy.transform : c is MonoBehaviour ? CopyScript((MonoBehaviour)c) : (Component)c.MemberwiseClone();
                 if (c is Transform) ((Transform)cc).CopyPose((Transform)c);
                 else { cc.gameObjectValue = copy; cc.ResetClone(); copy.components.Add(cc); }
                 map[c] = cc;
@@ -93,6 +94,27 @@ namespace UnityEngine
                 CopyTree(child.gameObject, map).transform.SetParent(copy.transform, false);
             return copy;
         }
+
+        /// <summary>
+        /// A script's copy is made as Unity deserializes it: a new instance, whose field initialisers
+        /// run, takes the fields Unity serializes (public or [SerializeField], of a serializable type);
+        /// the others keep their initial values, so no copy shares the original's private state.
+        /// </summary>
+        static MonoBehaviour CopyScript(MonoBehaviour source)
+        {
+            var copy = (MonoBehaviour)Activator.CreateInstance(source.GetType());
+            copy.enabled = source.enabled;
+            for (Type t = source.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : IsList(f.FieldType) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+                    bool serializable = type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || type.IsSerializable && type.Assembly != typeof(object).Assembly;
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsNotSerialized && serializable) f.SetValue(copy, f.GetValue(source));
+                }
+            return copy;
+        }
+
+        static bool IsList(Type type) { return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>); }
 
         static void Repoint(Object target, Dictionary<Object, Object> map)
         {

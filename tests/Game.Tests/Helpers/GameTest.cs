@@ -87,6 +87,13 @@ namespace Game.Tests
             return Build(name, go => { foreach (Type c in components) go.AddComponent(c); });
         }
 
+        /// <summary>Posts what a button with this notification name and data sends.</summary>
+        protected static void Press(string notification, string data = null)
+        {
+            var args = new IxlaVel.Gaming.Engine.ButtonEventArgs { Data = data };
+            NotificationCentre.Me.PostNotification(new IxlaVel.Gaming.Engine.Notification(null, notification, args));
+        }
+
         /// <summary>Starts the game as its startup scene does, and runs until it hands over.</summary>
         protected static void StartGame()
         {

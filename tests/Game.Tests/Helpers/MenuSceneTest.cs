@@ -50,13 +50,6 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>Posts what a button with this notification name and data sends.</summary>
-        protected static void Press(string notification, string data = null)
-        {
-            var args = new IxlaVel.Gaming.Engine.ButtonEventArgs { Data = data };
-            NotificationCentre.Me.PostNotification(new IxlaVel.Gaming.Engine.Notification(null, notification, args));
-        }
-
         /// <summary>The native side reporting that an alert's button was pressed.</summary>
         protected void PressAlertButton(string text) { Alerts.SendMessage("alertButtonClicked", text); }
     }

@@ -13,11 +13,7 @@ namespace Game.Tests
         [Fact]
         public void AKnockedOutPlayerSeesPlaceAndScoreWithoutMedalThenTheGameOverScreen()
         {
-            OpenTrackScene(0, 0);
-            RunCountdown();
-            GameObject[] rivals = Rivals.ToArray();
-            foreach (GameObject kart in Karts()) CrossStartLine(kart);
-            for (int i = 0; i < 3; i++) Pass(rivals[i], 5 - i);
+            GameObject[] rivals = StartKnockout();
             Pass(Player, 2);
             Wait(23);
             Pass(rivals[0], 6);

@@ -172,12 +172,8 @@ namespace Game.Tests
         [Fact]
         public void KnockoutTimerRemovesTheLastKartUntilOneRivalIsLeft()
         {
-            OpenTrackScene(0, 0);
-            RunCountdown();
-            GameObject[] rivals = Rivals.ToArray();
-            foreach (GameObject kart in Karts()) CrossStartLine(kart);
+            GameObject[] rivals = StartKnockout();
             Pass(Player, 6);
-            for (int i = 0; i < 3; i++) Pass(rivals[i], 5 - i);
             Assert.Equal("22", GameObject.Find("KnockOutTimerText").GetComponent<TextMesh>().text);
 
             Wait(23);

@@ -119,6 +119,20 @@ namespace Game.Tests
         /// <summary>Runs frames of 0.1 s, for long stretches where no frame-exact timing matters.</summary>
         protected static void Wait(float seconds) { EngineHost.Run(seconds, 0.1f); }
 
+        /// <summary>
+        /// League 1's first race, a knockout on Track1, started: every kart over the start line, the
+        /// three rivals on waypoints 5, 4 and 3, each ranked by the next position report.
+        /// </summary>
+        protected GameObject[] StartKnockout()
+        {
+            OpenTrackScene(0, 0);
+            RunCountdown();
+            GameObject[] rivals = Rivals.ToArray();
+            foreach (GameObject kart in Karts()) CrossStartLine(kart);
+            for (int i = 0; i < 3; i++) Pass(rivals[i], 5 - i);
+            return rivals;
+        }
+
         /// <summary>The kart touches the waypoint (moved onto it, as if it drove there).</summary>
         protected void Pass(GameObject kart, int waypoint)
         {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's built-in components and assets. Rendering and sound hold their values and
 // draw or play nothing; there is no physics simulation: a Rigidbody moves by its velocity each fixed
-// step, and Physics.Raycast tests rays against the bounds of active colliders.
+// step, and Physics.Raycast tests rays against the bounds of active colliders (not one the ray
+// starts inside, as in Unity).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -147,7 +148,7 @@ namespace UnityEngine
                 {
                     var c = component as Collider;
                     float d;
-                    if (c == null || c.destroyed || !c.enabled || c.isTrigger || !go.activeInHierarchy || !c.bounds.IntersectRay(ray, out d) || d > best) continue;
+                    if (c == null || c.destroyed || !c.enabled || c.isTrigger || !go.activeInHierarchy || !c.bounds.IntersectRay(ray, out d) || d == 0 || d > best) continue;
                     best = d;
                     hit = true;
                     hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };

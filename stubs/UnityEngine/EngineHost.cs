@@ -240,10 +240,13 @@ namespace UnityEngine
             obj.destroyed = true;
         }
 
-        /// <summary>Clears the scene, resources, coroutines, timers, input and the level; the data
-        /// folder and PlayerPrefs are re-read from persistentDataPath on next use.</summary>
+        /// <summary>Clears the scene as unloading it would (its objects are disabled, then gone), and
+        /// the resources, coroutines, timers, input and the level; the data folder and PlayerPrefs
+        /// are re-read from persistentDataPath on next use.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in scene.ToArray())
+                if (go.transform.parent == null && go.activeInHierarchy) go.Deactivated();
             foreach (GameObject go in scene.ToArray())
                 foreach (Component c in go.components) c.destroyed = true;
             foreach (GameObject go in scene) go.destroyed = true;

@@ -36,7 +36,6 @@ namespace Game.Tests
         /// then gone); the game's statics, the data folder and the log stay.</summary>
         protected void NewScene()
         {
-            for (Transform t; (t = UnityEngine.Object.FindObjectOfType<Transform>()) != null;) t.root.gameObject.SetActive(false);
             EngineHost.Reset();
             Application.persistentDataPath = DataFolder;
             Application.logMessageReceived += Record;

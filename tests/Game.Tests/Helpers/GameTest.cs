@@ -30,7 +30,7 @@ namespace Game.Tests
             Application.logMessageReceived += Record;
         }
 
-        void Record(string message, string stack, LogType type) { Log.Add(message); }
+        void Record(string message, string stack, LogType type) { lock (Log) Log.Add(message); }
 
         /// <summary>Clears the scene as a level change from outside would; the game's statics, the
         /// data folder and the log stay.</summary>
@@ -60,7 +60,7 @@ namespace Game.Tests
             }
         }
 
-        protected bool Logged(string text) { return Log.Any(line => line.Contains(text)); }
+        protected bool Logged(string text) { lock (Log) return Log.Any(line => line.Contains(text)); }
 
         protected int CountLogged(string text) { return Log.Count(line => line.Contains(text)); }
 

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using IxlaVel.Gaming.Engine;
@@ -76,84 +77,52 @@ namespace Game.Tests
             return Texts[name] = Make(name, typeof(TextMesh)).GetComponent<TextMesh>();
         }
 
-        static List<Texture2D> Textures(int count)
+        /// <summary>
+        /// Adds the menu to the "MultiPlayerMenu" panel, gives each of its inspector fields a scene
+        /// object of its own named after the field (texture lists: twelve, renderer lists: three),
+        /// then wakes it as the scene would.
+        /// </summary>
+        T AddMenu<T>() where T : MonoBehaviour
         {
-            return Enumerable.Range(0, count).Select(i => new Texture2D(1, 1) { name = "tex" + i }).ToList();
+            GameObject panel = GameObject.Find("MultiPlayerMenu");
+            panel.SetActive(false);
+            T menu = panel.AddComponent<T>();
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                Type type = field.FieldType;
+                if (type == typeof(Renderer)) field.SetValue(menu, Rend(field.Name));
+                if (type == typeof(TextMesh)) field.SetValue(menu, Text(field.Name));
+                if (type == typeof(GameObject)) field.SetValue(menu, Make(field.Name));
+                if (type == typeof(Texture2D)) field.SetValue(menu, new Texture2D(1, 1));
+                if (type == typeof(List<Texture2D>)) field.SetValue(menu, Enumerable.Range(0, 12).Select(i => new Texture2D(1, 1)).ToList());
+                if (type == typeof(List<Renderer>)) field.SetValue(menu, Enumerable.Range(1, 3).Select(i => Rend(field.Name + i)).ToList());
+            }
+            panel.SetActive(true);
+            Run(1);
+            return menu;
         }
 
         /// <summary>
-        /// The MainMenu scene with the multiplayer menu on its "MultiPlayerMenu" panel; progress is
-        /// set up, once the game has started, before the menu wakes.
+        /// The MainMenu scene with the multiplayer menu on its panel; progress is set up, once the
+        /// game has started, before the menu wakes.
         /// </summary>
         protected void OpenMultiPlayerScene(Action<PlayerPreferance> setProgress = null)
         {
             OpenMainMenuScene();
             if (setProgress != null) setProgress(_PGS.PlayerProgress);
-            GameObject panel = GameObject.Find("MultiPlayerMenu");
-            panel.SetActive(false);
             foreach (string name in new[] { "MultiPlayer1Text", "MultiPlayer2Text", "MultiPlayer3Text", "TextInfo", "League1TextButtonM", "League2TextButtonM", "League3TextButtonM", "League4TextButtonM" })
             {
                 Text(name);
             }
-            MultiPlayerWindow = Make("MultiPlayerWindow");
-            MultiPlayer = panel.AddComponent<MultiPlayerMenuNew>();
-            MultiPlayer.SelectedKartRend = Rend("SelectedKart");
-            MultiPlayer.SelectedTrackRend = Rend("SelectedTrack");
-            MultiPlayer.ArrowLeftTrack = Rend("ArrowLeftTrack");
-            MultiPlayer.ArrowRightTrack = Rend("ArrowRightTrack");
-            MultiPlayer.ArrowLeftKart = Rend("ArrowLeftKart");
-            MultiPlayer.ArrowRightKart = Rend("ArrowRightKart");
-            MultiPlayer.ArrowLeague = Rend("ArrowLeague");
-            MultiPlayer.TrackPointer1 = Rend("TrackPointer1");
-            MultiPlayer.TrackPointer2 = Rend("TrackPointer2");
-            MultiPlayer.TrackPointer3 = Rend("TrackPointer3");
-            MultiPlayer.KartText = Text("KartText");
-            MultiPlayer.TrackText = Text("TrackText");
-            MultiPlayer.LockedObjectTrack = Make("LockedTrack");
-            MultiPlayer.LockedObjectKart = Make("LockedKart");
-            MultiPlayer.KartTextures = Textures(5);
-            MultiPlayer.MultiPlayerKartTextures = Textures(5);
-            MultiPlayer.TrackTextures = Textures(12);
-            MultiPlayer.TopPanel = Make("TopPanel");
-            MultiPlayer.BottomPanel = Make("BottomPanel");
-            MultiPlayer.MultiPlayerWindow = MultiPlayerWindow;
-            MultiPlayer.MultiPlayerKarts = new List<Renderer> { Rend("Racer1"), Rend("Racer2"), Rend("Racer3") };
-            MultiPlayer.MultiPlayerKartsHover = new List<Renderer> { Rend("Hover1"), Rend("Hover2"), Rend("Hover3") };
-            MultiPlayer.MultiPlayerPaths = new List<Renderer> { Rend("Path1"), Rend("Path2") };
-            MultiPlayer.Blanktex = new Texture2D(1, 1);
-            panel.SetActive(true);
-            Run(1);
+            MultiPlayer = AddMenu<MultiPlayerMenuNew>();
+            MultiPlayerWindow = MultiPlayer.MultiPlayerWindow;
         }
 
         /// <summary>The MainMenu scene with the older multiplayer menu (five tracks) on its panel.</summary>
-        protected MultiPlayerMenu OpenOlderMultiPlayerScene()
+        protected void OpenOlderMultiPlayerScene()
         {
             OpenMainMenuScene();
-            GameObject panel = GameObject.Find("MultiPlayerMenu");
-            panel.SetActive(false);
-            var menu = panel.AddComponent<MultiPlayerMenu>();
-            menu.SelectedKartRend = Rend("SelectedKart");
-            menu.SelectedTrackRend = Rend("SelectedTrack");
-            menu.ArrowLeftTrack = Rend("ArrowLeftTrack");
-            menu.ArrowRightTrack = Rend("ArrowRightTrack");
-            menu.ArrowLeftKart = Rend("ArrowLeftKart");
-            menu.ArrowRightKart = Rend("ArrowRightKart");
-            menu.TrackPointer1 = Rend("TrackPointer1");
-            menu.TrackPointer2 = Rend("TrackPointer2");
-            menu.TrackPointer3 = Rend("TrackPointer3");
-            menu.TrackPointer4 = Rend("TrackPointer4");
-            menu.TrackPointer5 = Rend("TrackPointer5");
-            menu.KartText = Text("KartText");
-            menu.TrackText = Text("TrackText");
-            menu.LockedObjectTrack = Make("LockedTrack");
-            menu.LockedObjectKart = Make("LockedKart");
-            menu.KartTextures = Textures(5);
-            menu.TrackTextures = Textures(5);
-            menu.TopPanel = Make("TopPanel");
-            menu.BottomPanel = Make("BottomPanel");
-            panel.SetActive(true);
-            Run(1);
-            return menu;
+            AddMenu<MultiPlayerMenu>();
         }
     }
 }

@@ -616,7 +616,6 @@ namespace IxlaVel.Gaming.Engine
 
         void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            IsDownLoadingFile = true;
         }
         void Completed(object sender, AsyncCompletedEventArgs e)
         {

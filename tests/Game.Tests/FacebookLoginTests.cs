@@ -27,6 +27,7 @@ namespace Game.Tests
             Assert.Equal("http://graph.example/1001/picture.jpg", profile.PhotoUrl);
             Assert.Equal("LOGIN", profile.Status);
             Assert.Equal("Facebook", profile.RegType);
+            Assert.Equal("Ana Lima", KGS.FacebookName);
             Assert.True(Logged("URL->https://graph.example/1001/picture.jpg"));
             Assert.Equal("Searching for players...", Texts["TextInfo"].text);
             Assert.Equal(0f, MultiPlayerWindow.transform.position.x, 3);

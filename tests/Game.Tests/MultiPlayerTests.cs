@@ -1,6 +1,6 @@
 using System.IO;
-using IxlaVel.Gaming.Engine;
 using System.Linq;
+using IxlaVel.Gaming.Engine;
 using UnityEngine;
 using Xunit;
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using Prime31;
 using UnityEngine;
@@ -28,6 +29,18 @@ namespace Game.Tests
             Application.persistentDataPath = DataFolder;
             Debug.writeToConsole = false;
             Application.logMessageReceived += Record;
+            UseProxy(1);
+        }
+
+        /// <summary>
+        /// Points the standard http_proxy setting at this machine's port (the game's requests name
+        /// hosts of their own): no test reaches another host. Mono reads the variable at a
+        /// process's first request, so it is set here and read again.
+        /// </summary>
+        protected static void UseProxy(int port)
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
         }
 
         void Record(string message, string stack, LogType type) { lock (Log) Log.Add(message); }
@@ -62,7 +75,7 @@ namespace Game.Tests
 
         protected bool Logged(string text) { lock (Log) return Log.Any(line => line.Contains(text)); }
 
-        protected int CountLogged(string text) { return Log.Count(line => line.Contains(text)); }
+        protected int CountLogged(string text) { lock (Log) return Log.Count(line => line.Contains(text)); }
 
         /// <summary>Runs frames of 1/50 s until the seconds have passed.</summary>
         protected static void Run(float seconds) { EngineHost.Run(seconds); }

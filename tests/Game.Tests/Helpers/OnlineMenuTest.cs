@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -27,13 +26,10 @@ namespace Game.Tests
         protected OnlineMenuTest()
         {
             Server = new GhostServer(0, Path.Combine(DataFolder, "server"));
-            // Mono reads http_proxy once, at a process's first request; the test host started
-            // before this port was known, so the variable is set here and read again.
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
-            WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
+            UseProxy(Server.Port);
         }
 
-        /// <summary>Stops the server; the proxy setting stays on its closed loopback port.</summary>
+        /// <summary>Stops the server.</summary>
         void IDisposable.Dispose()
         {
             Server.Stop();

@@ -49,7 +49,7 @@ namespace UnityStandardAssets.Vehicles.Car
             Body.velocity = transform.forward * speed + new Vector3(0, Body.velocity.y, 0);
 
             float share = MaxSpeed <= 0 ? 0 : Mathf.Abs(speed) / MaxSpeed * NoOfGears;
-            gear = Mathf.Min((int)share, NoOfGears - 1);
+            gear = System.Math.Min((int)share, NoOfGears - 1);
             RevsFactor = Mathf.Clamp01(share - gear);
         }
     }

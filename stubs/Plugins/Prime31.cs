@@ -79,7 +79,7 @@ namespace Prime31
         internal static void Reset() { alertButtonClickedEvent = null; }
     }
 
-    public enum HTTPVerb { GET, POST, DELETE }
+    public enum HTTPVerb { GET }
 
     public class P31Error
     {

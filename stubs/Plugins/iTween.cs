@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInOutSine, easeOutExpo, spring }
+    public enum EaseType { linear }
 
     string kind;
     Hashtable args;

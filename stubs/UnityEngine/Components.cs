@@ -79,7 +79,6 @@ namespace UnityEngine
         public void CrossFade(string animation, float fadeLength = 0.3f) { playing = animation; }
         public bool Play(string animation) { playing = animation; return true; }
         public bool Play() { playing = clip == null ? null : clip.name; return clip != null; }
-        public bool IsPlaying(string animation) { return playing == animation; }
     }
 
     public class AudioClip : Object { }
@@ -94,15 +93,12 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip shot) { }
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public bool isKinematic;
-        public float mass = 1f;
-        public Vector3 centerOfMass;
     }
 
     /// <summary>A box of the transform's size (its lossy scale) around its position.</summary>
@@ -115,8 +111,6 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public float motorTorque, brakeTorque, steerAngle, radius = 0.5f, suspensionDistance;
-        public float rpm;
         /// <summary>Set by the host: no physics decides whether the wheel touches the ground.</summary>
         public bool isGrounded = true;
     }
@@ -124,7 +118,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
@@ -161,8 +154,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -183,8 +174,6 @@ namespace UnityEngine
         {
             float aspect = (float)Screen.width / Screen.height;
             float nx = 2f * position.x / Screen.width - 1f, ny = 2f * position.y / Screen.height - 1f;
-            if (orthographic)
-                return new Ray(transform.TransformPoint(new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, 0)), transform.forward);
             float t = Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2);
             return new Ray(transform.position, transform.TransformDirection(new Vector3(nx * t * aspect, ny * t, 1)));
         }

@@ -24,9 +24,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -37,23 +35,20 @@ namespace UnityEngine
     {
         public static Touch[] touches = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
         public static Vector3 acceleration;
         public static Vector3 mousePosition;
         public static readonly HashSet<int> mouseButtons = new HashSet<int>();
         public static readonly HashSet<int> mouseButtonsDown = new HashSet<int>();
         public static readonly HashSet<int> mouseButtonsUp = new HashSet<int>();
-        public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         public static bool GetMouseButton(int button) { return mouseButtons.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return mouseButtonsDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return mouseButtonsUp.Contains(button); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
         internal static void Reset()
         {
             touches = new Touch[0];
             acceleration = mousePosition = Vector3.zero;
-            mouseButtons.Clear(); mouseButtonsDown.Clear(); mouseButtonsUp.Clear(); keys.Clear();
+            mouseButtons.Clear(); mouseButtonsDown.Clear(); mouseButtonsUp.Clear();
         }
     }
 
@@ -114,18 +109,12 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static float GetFloat(string key, float defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         internal static void Reset() { values = null; }
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+    public enum LogType { Error, Log }
 
     public static class Application
     {
@@ -134,16 +123,12 @@ namespace UnityEngine
 
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-data");
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string loadedLevelName { get; private set; } = string.Empty;
-        /// <summary>Every level loaded since the last reset, in order.</summary>
-        public static readonly List<string> loadedLevels = new List<string>();
 
         /// <summary>No scene files exist: the level's name is recorded and the host builds its scene.</summary>
         public static void LoadLevel(string name)
         {
             loadedLevelName = name;
-            loadedLevels.Add(name);
             Debug.Log("Application.LoadLevel: " + name);
         }
 
@@ -159,7 +144,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             loadedLevelName = string.Empty;
-            loadedLevels.Clear();
             logMessageReceived = null;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -177,7 +161,6 @@ namespace UnityEngine
             Application.Raise(text, type);
         }
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
     }
 
@@ -189,7 +172,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Handheld }
 
     public static class SystemInfo
     {
@@ -199,7 +182,6 @@ namespace UnityEngine
         public static int graphicsMemorySize = 512;
         public static string operatingSystem = Environment.OSVersion.ToString();
         public static int systemMemorySize = 2048;
-        public static string deviceUniqueIdentifier = "stand-in-device-id";
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

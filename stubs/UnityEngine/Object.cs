@@ -252,8 +252,6 @@ namespace UnityEngine
                 child.gameObject.Collect(list, includeInactive);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
@@ -309,7 +307,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return gameObjectValue.tag == t; }
         public void SendMessage(string methodName, object value = null) { gameObjectValue.SendMessage(methodName, value); }
 
         internal virtual void ResetClone() { }
@@ -331,7 +328,6 @@ namespace UnityEngine
                 if (value) Activate(); else Deactivate();
             }
         }
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 
         internal override void ResetClone() { awoken = enabledCalled = started = false; }
 
@@ -357,15 +353,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)CallMessage(methodName, null, false)); }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) { EngineHost.Schedule(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.Schedule(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
 
         internal override void Message(string name) { CallMessage(name, null); }
 

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 position
@@ -59,10 +58,9 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -96,7 +94,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
-        public void LookAt(Transform target) { forward = target.position - position; }
 
         /// <summary>Finds a direct child by name, or a descendant by an "a/b" path.</summary>
         public Transform Find(string name)

@@ -9,13 +9,11 @@ using System.Threading;
 
 namespace UnityEngine
 {
+    /// <summary>A multipart form of files, as the game posts its uploads.</summary>
     public class WWWForm
     {
         readonly string boundary = "----standin" + Guid.NewGuid().ToString("N");
-        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         readonly List<object[]> files = new List<object[]>();
-
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
@@ -24,26 +22,15 @@ namespace UnityEngine
 
         public Dictionary<string, string> headers
         {
-            get
-            {
-                return new Dictionary<string, string> { { "Content-Type", files.Count > 0 ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" } };
-            }
+            get { return new Dictionary<string, string> { { "Content-Type", "multipart/form-data; boundary=\"" + boundary + "\"" } }; }
         }
 
         public byte[] data
         {
             get
             {
-                if (files.Count == 0)
-                {
-                    var parts = new List<string>();
-                    foreach (var f in fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
-                    return Encoding.UTF8.GetBytes(string.Join("&", parts));
-                }
                 var body = new MemoryStream();
                 Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); };
-                foreach (var f in fields)
-                    write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
                 foreach (object[] f in files)
                 {
                     write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f[0] + "\"; filename=\"" + f[2] + "\"\r\nContent-Type: " + f[3] + "\r\n\r\n");

@@ -776,9 +776,9 @@ public class PlayerCalculations : MonoBehaviour {
 		}
 		// Play time is taken from real time since Awake, so it includes paused time and the finish
 		// screens.
-		playTime = Time.realtimeSinceStartup - startTime;
+		playTime = (Time.realtimeSinceStartup - startTime) / 60;
 		PGS.FuseAPIData.Clear ();
-		switch(PGS.PlayerProgress.SelectedLeague)
+		switch(KGS.SelectedLeague)
 		{
 		case 0:PGS.League1PlayTime+= playTime;break;
 		case 1:PGS.League2PlayTime+= playTime;break;

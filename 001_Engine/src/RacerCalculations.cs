@@ -1034,7 +1034,7 @@ public class RacerCalculations : MonoBehaviour
 			{
 				// The stored best time is parsed with TimeSpan.Parse. It must be in TimeSpan's
 				// string format, as written at the end of a lap, or this throws.
-				tsBesttLapTime = TimeSpan.Parse(PGS.PlayerProgress.raceManager.TrackAndRaceInfo[PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer].BestTime);
+				tsBesttLapTime = TimeSpan.Parse(PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].BestTime);
 			}
 			PositionText.text = PlayerCalculations.PlayerCount + "/";
 			PositionTextTotal.text = PlayerCalculations.PlayerCount.ToString();
@@ -1798,9 +1798,9 @@ public class RacerCalculations : MonoBehaviour
 				// not.
 				if (!IsAI && PGS.PlayerProgress.CurrentRace != RaceType.MultiPlayer && !(base.gameObject.tag == "Ghost"))
 				{
-					PGS.PlayerProgress.raceManager.TrackAndRaceInfo[PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer].BestTime = tsBesttLapTime.ToString();
+					PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].BestTime = tsBesttLapTime.ToString();
 
-					Prime31.PlayGameServices.submitScore( PGS.androidGameCenterBestTimeIDS[ (int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[ PGS.PlayerProgress.SelectedLeague ].raceProperty[ KGS.CurrentRacePointer ].track ], (long)tsBesttLapTime.TotalMilliseconds, string.Empty );
+					Prime31.PlayGameServices.submitScore( PGS.androidGameCenterBestTimeIDS[ (int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[ KGS.SelectedLeague ].raceProperty[ KGS.CurrentRacePointer ].track ], (long)tsBesttLapTime.TotalMilliseconds, string.Empty );
 				}
 				// The lap stopwatch restarts at each counted line crossing from lap 2 on, so it
 				// always holds the time of the current lap.

@@ -82,13 +82,13 @@ public class UnlockNotification : MonoBehaviour
     {
         KartObj.SetActive(false);
         TrackObj.SetActive(true);
-        TrackObj.GetComponent<Renderer>().material.mainTexture = TrackTextures[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track];
-        UnlockText.text = "You have unlocked\n" + KGS.GetRaceName(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].race) + " on\n" + KGS.GetTrackNameWithoutNumber(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track);
-        LeagueText.text = "League " + (_PGS.PlayerProgress.SelectedLeague + 1);
+        TrackObj.GetComponent<Renderer>().material.mainTexture = TrackTextures[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track];
+        UnlockText.text = "You have unlocked\n" + KGS.GetRaceName(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].race) + " on\n" + KGS.GetTrackNameWithoutNumber(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track);
+        LeagueText.text = "League " + (KGS.SelectedLeague + 1);
 
         for (int i = 0; i < 4; i++)
         {
-            if (i == _PGS.PlayerProgress.SelectedLeague)
+            if (i == KGS.SelectedLeague)
             {
                 LeagueObjects[i].SetActive(true);
             }
@@ -129,7 +129,7 @@ public class UnlockNotification : MonoBehaviour
             parameters = new Dictionary<string, object>();
             parameters.Add("contentURL", _PGS.ApplicationURL);
             parameters.Add("title", _PGS.ApplicationName);
-            parameters.Add("description", "I have unlocked " + KGS.GetRaceName(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].race) + " on " + KGS.GetTrackNameWithoutNumber(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track));
+            parameters.Add("description", "I have unlocked " + KGS.GetRaceName(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].race) + " on " + KGS.GetTrackNameWithoutNumber(_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer + 1].track));
             FacebookAndroid.showFacebookShareDialog(parameters);
         }
 

@@ -54,12 +54,12 @@ namespace Game.Tests
             Assert.Equal("You have become the\n World Champion", UnlockScreen.UnlockText.text);
             Assert.False(UnlockScreen.KartObj.activeSelf);
 
-            _PGS.PlayerProgress.SelectedLeague = 0;
             Press("BringTrackUnlock", "1");
             Assert.True(UnlockScreen.TrackObj.activeSelf);
             Assert.Equal("Track2", UnlockScreen.TrackObj.GetComponent<Renderer>().material.mainTexture.name);
             Assert.Equal("You have unlocked\nLap Race on\nFull Throttle", UnlockScreen.UnlockText.text);
             Assert.Equal("League 1", UnlockScreen.LeagueText.text);
+            Assert.Equal(new[] { true, false, false, false }, UnlockScreen.LeagueObjects.Select(o => o.activeSelf));
             Press("NotificationShare");
             Assert.True(Logged("I have unlocked Lap Race on Full Throttle"));
 

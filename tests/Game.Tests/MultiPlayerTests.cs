@@ -37,6 +37,7 @@ namespace Game.Tests
             Assert.Contains("Bo", racers);
             Assert.Contains("Cy", racers);
             Assert.Contains(racers.Single(name => name != "Bo" && name != "Cy"), _PGS.RandomNames);
+            Assert.DoesNotContain("", _PGS.RandomNames);
             Assert.All(new[] { "ghost-bo", "ghost-guest", "ghost-cy" }, name => Assert.True(File.Exists(Path.Combine(DataFolder, name + ".xml"))));
             Assert.Equal(RaceType.GhostRace, _PGS.PlayerProgress.CurrentRace);
             Assert.Equal(Track.Track2, _PGS.PlayerProgress.CurrentTrack);

@@ -16,6 +16,7 @@ namespace Game.Tests
         {
             StartGame();
             League(0).raceProperty[3].BestTime = "00:10:00";
+            _PGS.PlayerProgress.SelectedLeague = 1;  // the saved league has moved on; league 1 is replayed
             OpenTrackScene(0, 3);
             Run(1);
             Assert.False(PlayerCalculations.IsReadyGo);
@@ -36,6 +37,10 @@ namespace Game.Tests
             // 500 for the place, whole seconds of race time, 10 a second the best lap beat 10 minutes by
             Assert.InRange(PlayerCalculations.Score, 6490, 6500);
             Assert.True(System.TimeSpan.Parse(League(0).raceProperty[3].BestTime) < System.TimeSpan.FromSeconds(1));
+            Assert.Equal("00:00:00", League(1).raceProperty[3].BestTime);
+            Assert.True(Logged("Race Play Time {\"LapRace\":\"<0 min\"}"));
+            Assert.InRange(_PGS.League1PlayTime, 0.2f, 0.25f);
+            Assert.Equal(0f, _PGS.League2PlayTime);
             Assert.True(Logged("PlayGameServices.submitScore: YOUR_LEADERBOARD_ID_TIME_01"));
             Assert.True(Logged("PlayGameServices.submitScore: YOUR_LEADERBOARD_ID_SCORE_01 " + PlayerCalculations.Score));
             Assert.Equal("won", Music.clip.name);

@@ -35,15 +35,15 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game (once), sets the career race that the race menu would start (league and
-        /// race index, its track and race type, the league open up to it), loads its level as
-        /// WaitScene does and builds the track scene.
+        /// race index, its track and race type, the league open up to it; the saved league stays
+        /// as the game holds it), loads its level as WaitScene does and builds the track scene.
         /// </summary>
         protected void OpenTrackScene(int league, int race)
         {
             if (_PGS.PlayerProgress == null) StartGame();
             RaceProperty property = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[league].raceProperty[race];
             _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[league].CurrentRaceIndex = race;
-            _PGS.PlayerProgress.SelectedLeague = KGS.SelectedLeague = league;
+            KGS.SelectedLeague = league;
             KGS.CurrentRacePointer = race;
             _PGS.PlayerProgress.CurrentTrack = property.track;
             _PGS.PlayerProgress.CurrentRace = property.race;

@@ -8,10 +8,8 @@ namespace UnityStandardAssets.Vehicles.Car
     public class CarControllerN : MonoBehaviour
     {
         public float MaxSpeed = 60f;
-        public float Acceleration = 15f;
-        public float BrakeDeceleration = 30f;
-        public float MaximumSteerAngle = 25f;
-        public int NoOfGears = 5;
+        const float Acceleration = 15f, BrakeDeceleration = 30f, MaximumSteerAngle = 25f;
+        const int NoOfGears = 5;
 
         public float CurrentSpeed { get { return Body == null ? 0 : Body.velocity.magnitude; } }
         public float CurrentSteerAngle { get; private set; }

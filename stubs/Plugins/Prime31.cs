@@ -1,6 +1,6 @@
 // Stand-ins for the Prime31 Android plugins (Etcetera, Facebook, Google IAB, Flurry, Play Game
 // Services, Utils, Json). No phone or service is here: dialogs, events and scores are logged through
-// Debug.Log; a sign-in works only for an account that a test's or a run's own call signed in;
+// Debug.Log; a sign-in works only for an account that a test's own call signed in;
 // billing answers unpaid.
 using System;
 using System.Collections;
@@ -12,14 +12,12 @@ namespace Prime31
     public class AndroidNotificationConfiguration
     {
         public long secondsFromNow;
-        public string title, subtitle, tickerText;
+        public string subtitle;
 
         public AndroidNotificationConfiguration(long secondsFromNow, string title, string subtitle, string tickerText)
         {
             this.secondsFromNow = secondsFromNow;
-            this.title = title;
             this.subtitle = subtitle;
-            this.tickerText = tickerText;
         }
     }
 
@@ -85,7 +83,6 @@ namespace Prime31
     {
         public string message;
         public P31Error(string message) { this.message = message; }
-        public override string ToString() { return message; }
     }
 
     public static class FacebookManager
@@ -189,11 +186,7 @@ namespace Prime31
         public GooglePurchase(string productId) { this.productId = productId; }
     }
 
-    public class GoogleSkuInfo
-    {
-        public string productId;
-        public GoogleSkuInfo(string productId) { this.productId = productId; }
-    }
+    public class GoogleSkuInfo { }
 
     public static class GoogleIABManager
     {
@@ -230,7 +223,7 @@ namespace Prime31
             var details = new List<GoogleSkuInfo>();
             foreach (string sku in skus)
             {
-                details.Add(new GoogleSkuInfo(sku));
+                details.Add(new GoogleSkuInfo());
                 if (owned.Contains(sku)) purchases.Add(new GooglePurchase(sku));
             }
             GoogleIABManager.RaiseInventory(purchases, details);

@@ -6,16 +6,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public byte[] data;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public bool LoadImage(byte[] bytes) { data = bytes; return bytes != null && bytes.Length > 0; }
+        public Texture2D(int width, int height) { }
+        public bool LoadImage(byte[] bytes) { return bytes != null && bytes.Length > 0; }
     }
 
     public class TextAsset : Object
@@ -66,19 +62,15 @@ namespace UnityEngine
     public class GUIText : Behaviour
     {
         public string text = string.Empty;
-        public Color color = Color.white;
     }
 
     public class AnimationClip : Object { }
 
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
-        /// <summary>The clip most recently played or cross-faded to.</summary>
+        /// <summary>The clip most recently cross-faded to.</summary>
         public string playing;
         public void CrossFade(string animation, float fadeLength = 0.3f) { playing = animation; }
-        public bool Play(string animation) { playing = animation; return true; }
-        public bool Play() { playing = clip == null ? null : clip.name; return clip != null; }
     }
 
     public class AudioClip : Object { }
@@ -87,8 +79,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool mute, loop;
+        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -104,7 +95,6 @@ namespace UnityEngine
     /// <summary>A box of the transform's size (its lossy scale) around its position.</summary>
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -115,12 +105,7 @@ namespace UnityEngine
         public bool isGrounded = true;
     }
 
-    public class Collision
-    {
-        public Collider collider;
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-    }
+    public class Collision { }
 
     public static class Physics
     {
@@ -141,10 +126,10 @@ namespace UnityEngine
                 {
                     var c = component as Collider;
                     float d;
-                    if (c == null || c.destroyed || !c.enabled || c.isTrigger || !go.activeInHierarchy || !c.bounds.IntersectRay(ray, out d) || d == 0 || d > best) continue;
+                    if (c == null || c.destroyed || c.isTrigger || !go.activeInHierarchy || !c.bounds.IntersectRay(ray, out d) || d == 0 || d > best) continue;
                     best = d;
                     hit = true;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hit;
@@ -182,7 +167,6 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-        public bool enabled = true;
         public float minEmission, maxEmission;
     }
 }

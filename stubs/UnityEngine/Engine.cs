@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
     }
 
@@ -55,14 +54,13 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
         public static int width = 1280;
         public static int height = 720;
-        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static int sleepTimeout;
     }
 
     /// <summary>Kept as "key\tkind\tvalue" lines in PlayerPrefs.txt under persistentDataPath.</summary>
@@ -169,7 +167,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         public static Object Load(string path) { Object o; return registered.TryGetValue(path, out o) ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public enum DeviceType { Handheld }
@@ -186,7 +183,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

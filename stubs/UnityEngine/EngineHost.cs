@@ -1,6 +1,6 @@
 // The one host-facing class of the engine stand-in (not Unity API): it holds the scene, runs one
 // frame of a given length (Start, FixedUpdate steps with Rigidbody motion, Update, Invoke,
-// coroutines, LateUpdate, end-of-frame destruction) and clears everything between tests.
+// coroutines, end-of-frame destruction) and clears everything between tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,7 +56,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.realtimeSinceStartup += seconds;
-            Time.frameCount++;
             RunStarts();
 
             float frameEnd = Time.time + Time.deltaTime;
@@ -79,9 +78,7 @@ namespace UnityEngine
             RunStarts();
             foreach (Behaviour b in Running()) ((MonoBehaviour)b).CallMessage("Update", null);
             RunInvocations();
-            RunCoroutines(false);
-            foreach (Behaviour b in Running()) ((MonoBehaviour)b).CallMessage("LateUpdate", null);
-            RunCoroutines(true);
+            RunCoroutines();
             RunDestroys();
         }
 
@@ -151,24 +148,22 @@ namespace UnityEngine
             co.done = true;
         }
 
-        static bool Ready(Coroutine co, bool endOfFrame)
+        static bool Ready(Coroutine co)
         {
             object w = co.waitingFor;
-            if (w is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
             if (w is WaitForSeconds) return Time.time >= co.resumeAt - 1e-5f;
             if (w is WWW) return ((WWW)w).isDone;
             if (w is Coroutine) return ((Coroutine)w).done;
             return true;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-                if (Ready(co, endOfFrame)) Step(co);
+                if (Ready(co)) Step(co);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -176,16 +171,6 @@ namespace UnityEngine
         internal static void Schedule(MonoBehaviour target, string method, float delay, float repeat)
         {
             invocations.Add(new Invocation { target = target, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invocations.Exists(i => i.target == target && i.method == method);
         }
 
         static void RunInvocations()
@@ -258,7 +243,6 @@ namespace UnityEngine
             Time.time = Time.realtimeSinceStartup = fixedTime = 0;
             Time.deltaTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1;
-            Time.frameCount = 0;
             Input.Reset();
             PlayerPrefs.Reset();
             Application.Reset();

@@ -35,7 +35,6 @@ namespace UnityEngine
             EngineHost.ScheduleDestroy(obj, Time.time + t);
         }
 
-        public static Object Instantiate(Object original) { return Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -161,7 +160,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool addToScene)
@@ -174,7 +172,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return transformValue; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -232,11 +229,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T && !c.destroyed) list.Add((T)(object)c);
             return list.ToArray();
-        }
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -303,9 +295,6 @@ namespace UnityEngine
         public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { gameObjectValue.SendMessage(methodName, value); }
 
@@ -351,14 +340,10 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)CallMessage(methodName, null, false)); }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
 
         public void Invoke(string methodName, float time) { EngineHost.Schedule(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.Schedule(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
         internal override void Message(string name) { CallMessage(name, null); }
 
@@ -381,9 +366,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Calls the method of that name at any access level, with the value when it takes one
-        /// parameter; an IEnumerator result runs as a coroutine unless asked for back.
+        /// parameter; an IEnumerator result runs as a coroutine.
         /// </summary>
-        internal object CallMessage(string name, object value, bool runCoroutine = true)
+        internal object CallMessage(string name, object value)
         {
             MethodInfo m = FindMethod(GetType(), name);
             if (m == null) return null;
@@ -397,7 +382,7 @@ namespace UnityEngine
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
-            if (runCoroutine && result is IEnumerator) return StartCoroutine((IEnumerator)result);
+            if (result is IEnumerator) return StartCoroutine((IEnumerator)result);
             return result;
         }
     }
@@ -409,8 +394,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {

@@ -41,7 +41,6 @@ namespace UnityEngine
             else if (was && !gameObject.activeInHierarchy) gameObject.Deactivated();
         }
 
-        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
@@ -84,7 +83,6 @@ namespace UnityEngine
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {

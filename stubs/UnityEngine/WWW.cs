@@ -43,7 +43,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         volatile bool done;
         byte[] result = new byte[0];
@@ -96,17 +96,5 @@ namespace UnityEngine
         public string error { get { return done ? errorText : null; } }
         public byte[] bytes { get { return result; } }
         public string text { get { return Encoding.UTF8.GetString(result); } }
-
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                t.LoadImage(result);
-                return t;
-            }
-        }
-
-        public void Dispose() { }
     }
 }

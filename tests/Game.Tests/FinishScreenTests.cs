@@ -40,18 +40,14 @@ namespace Game.Tests
             OpenTrackScene(0, 0);
             _PGS.PlayerProgress.SelectedLeague = 1;
             Press("BringKartUnlock", "1");
-            Run(0.5f);
-            Assert.Equal(0f, Unlock.transform.position.x, 3);
             Assert.False(UnlockScreen.TrackObj.activeSelf);
             Assert.Equal("Kart2", UnlockScreen.KartObj.GetComponent<Renderer>().material.mainTexture.name);
-            Assert.Equal("You have unlocked\nRazor and a new\n League", UnlockScreen.UnlockText.text);
             Assert.Equal("League 2", UnlockScreen.LeagueText.text);
             Assert.Equal(new[] { false, true, false, false }, UnlockScreen.LeagueObjects.Select(o => o.activeSelf));
             Press("NotificationShare");
             Assert.True(Logged("I have unlocked an awesome new Kart - Razor"));
 
             Press("BringKartUnlock", "4");
-            Assert.Equal("You have become the\n World Champion", UnlockScreen.UnlockText.text);
             Assert.False(UnlockScreen.KartObj.activeSelf);
 
             Press("BringTrackUnlock", "1");

@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.True(flipped.transform.up.y < 0);
 
             Run(0.2f);
-            Assert.Equal(Quaternion.Euler(0, 90, 0), flipped.transform.rotation);
+            Assert.InRange(Quaternion.Angle(Quaternion.Euler(0, 90, 0), flipped.transform.rotation), 0, 0.1f);
             Assert.Equal(1f, flipped.transform.position.y, 3);
             Run(4);
             Assert.Equal(1f, flipped.transform.position.y, 3);

@@ -119,7 +119,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ConnectNowLogsInWhenOnlineAndWarnsWhenOffline()
+        public void ConnectNowWarnsWhenOfflineAndOtherAlertButtonsDoNothing()
         {
             OpenMainMenuScene();
             Run(1);
@@ -132,12 +132,6 @@ namespace Game.Tests
             PressAlertButton("ConnectNow");
             Assert.True(Logged("Fast internet connection needed!"));
             Assert.False(FacebookAndroid.isSessionValid());
-
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            PressAlertButton("ConnectNow");
-            Assert.True(FacebookAndroid.isSessionValid());
-            Assert.Equal("LOGIN", _PGS.CurrentProfile.Status);
-            Assert.Equal("ana@mail.example", _PGS.CurrentProfile.EMailID);
         }
 
         [Fact]

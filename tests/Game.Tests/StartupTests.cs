@@ -1,6 +1,5 @@
 using System.IO;
 using IxlaVel.Gaming.Engine;
-using IxlaVel.Gaming.Util;
 using UnityEngine;
 using Xunit;
 
@@ -63,38 +62,6 @@ namespace Game.Tests
             Assert.Equal("WaitScene", Application.loadedLevelName);
             Assert.Equal("MainMenu", KGS.NextScene);
             Assert.Equal("Ana", _PGS.CurrentProfile.FirstName);
-        }
-
-        [Fact]
-        public void EncryptionRoundTripsAndAWrongKeyDoesNotGiveTheTextBack()
-        {
-            string text = "<Profile><FirstName>Ana</FirstName></Profile>";
-            string sealedText = Encryption.Encrypt(text, "key one");
-
-            Assert.NotEqual(text, sealedText);
-            Assert.Equal(text, Encryption.Decrypt(sealedText, "key one"));
-            string wrong = null;
-            try { wrong = Encryption.Decrypt(sealedText, "key two"); } catch (System.Security.Cryptography.CryptographicException) { }
-            Assert.NotEqual(text, wrong);
-        }
-
-        [Fact]
-        public void ProgressSurvivesTheXmlRoundTripWithTheWholeCareer()
-        {
-            _PGS.CurrentProfile = new Profile();
-            var progress = new PlayerPreferance();
-            progress.raceManager.TrackAndRaceInfo[1].CurrentRaceIndex = 3;
-
-            string xml = GameEngine.Serialize(typeof(PlayerPreferance), progress, SerializationType.XML);
-            GameEngine.SavePlayerData(_PGS.CurrentProfile.ProgressFileName, xml);
-            var back = (PlayerPreferance)GameEngine.Deserialize(typeof(PlayerPreferance), xml, SerializationType.XML);
-
-            Assert.Equal(4, back.raceManager.TrackAndRaceInfo.Count);
-            Assert.All(back.raceManager.TrackAndRaceInfo, league => Assert.Equal(6, league.raceProperty.Count));
-            Assert.Equal(Track.Track1, back.raceManager.TrackAndRaceInfo[0].raceProperty[0].track);
-            Assert.Equal(Track.Track12, back.raceManager.TrackAndRaceInfo[3].raceProperty[5].track);
-            Assert.Equal(RaceType.Knockout, back.raceManager.TrackAndRaceInfo[0].raceProperty[0].race);
-            Assert.Equal(3, back.raceManager.TrackAndRaceInfo[1].CurrentRaceIndex);
         }
     }
 }

@@ -143,10 +143,9 @@ public class CarUserControl: MonoBehaviour
             break;
 
             case ControlPad.Tilt_Accel_BrakeFlipped:
-                // Mirror of the layout above: accel on the left, brake starting at the screen's
-                // midpoint.
+                // Mirror of the layout above: accel on the left, brake against the right edge.
                 rectAccel = new Rect(0, Screen.height * 0.15f, Screen.width * 0.48f, Screen.height * 0.85f);
-                rectBrake = new Rect(Screen.width * 0.5f, rectAccel.y, rectAccel.width, rectAccel.height);
+                rectBrake = new Rect(Screen.width - rectAccel.width, rectAccel.y, rectAccel.width, rectAccel.height);
                 
                 LeftBrake.SetActive(false);
                 RightBrake.SetActive(true);
@@ -218,7 +217,8 @@ public class CarUserControl: MonoBehaviour
 
 
                 // Only the last touch in the array decides postch, so with two fingers the later
-                // one wins. A Canceled touch leaves postch unchanged.
+                // one wins. A Canceled touch ends like a lifted finger, and with no touch left
+                // postch is cleared.
                 if (Input.touchCount > 0)
                 {
                     foreach (Touch t in Input.touches)
@@ -233,6 +233,7 @@ public class CarUserControl: MonoBehaviour
                                 postchEnded = invalidTouch;
                                 break;
 
+                            case TouchPhase.Canceled:
                             case TouchPhase.Ended:
                                 postchBegan = invalidTouch;
                                 postchEnded = new Vector2(t.position.x, Screen.height - t.position.y);
@@ -254,6 +255,8 @@ public class CarUserControl: MonoBehaviour
                         }
                     }
                 }
+                else
+                    postch = invalidTouch;
                
                 switch (IxlaVel.Gaming.Engine._PGS.PlayerProgress.SelectedControls)
                 {
@@ -319,8 +322,9 @@ public class CarUserControl: MonoBehaviour
 
                     case ControlPad.Steer_AutoAccel_Brake:
                         // Touches are read again here, and h and v are decided per touch, so the
-                        // last touch overrides earlier ones.
+                        // last touch overrides earlier ones; with no touch the car goes straight.
                         v = 1;
+                        h = 0;
                         if (Input.touchCount > 0)
                         {
                             foreach (Touch t in Input.touches)
@@ -333,6 +337,7 @@ public class CarUserControl: MonoBehaviour
                                         postchEnded = invalidTouch;
                                         break;
 
+                                    case TouchPhase.Canceled:
                                     case TouchPhase.Ended:
                                         postchBegan = invalidTouch;
                                         postchEnded = new Vector2(t.position.x, Screen.height - t.position.y);

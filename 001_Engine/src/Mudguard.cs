@@ -8,8 +8,8 @@ public class Mudguard : MonoBehaviour
     public Wheel wheel;
 
     /// <summary>
-    /// Both values are cached once. The offset is a world-space vector applied unrotated, so it
-    /// does not turn with the car.
+    /// Both values are cached once. The offset is kept in the car's own axes, so it turns with the
+    /// car.
     /// </summary>
     private Quaternion originalRotation;
     private Vector3 offset;
@@ -21,7 +21,7 @@ public class Mudguard : MonoBehaviour
         originalRotation = transform.localRotation;
 
         // work out the initial offset from the wheel;
-        offset = transform.position - wheel.wheelModel.transform.position;
+        offset = wheel.car.transform.InverseTransformDirection(transform.position - wheel.wheelModel.transform.position);
     }
 
 
@@ -35,6 +35,6 @@ public class Mudguard : MonoBehaviour
         transform.localRotation = originalRotation*Quaternion.Euler(0, wheel.car.CurrentSteerAngle, 0);
 
         // but also appy the original local offset
-        transform.position = wheel.wheelModel.transform.position + offset;
+        transform.position = wheel.wheelModel.transform.position + wheel.car.transform.TransformDirection(offset);
     }
 }

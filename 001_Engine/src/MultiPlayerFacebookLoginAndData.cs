@@ -38,7 +38,7 @@ public class MultiPlayerFacebookLoginAndData : MonoBehaviour
 	
 	/// <summary>
 	/// Guards sessionOpenedEvent so that a repeated session callback does not send a second user
-	/// info request. It is cleared only in GetExistingPlayers.
+	/// info request. It is cleared when the answer arrives, so a later login asks again.
 	/// </summary>
 	bool IsResultComing = false;
 	// Use this for initialization
@@ -188,10 +188,12 @@ public class MultiPlayerFacebookLoginAndData : MonoBehaviour
 
     /// <summary>
     /// A graph error shows an alert and leaves the profile unchanged. In the Facebook branch
-    /// first_name, last_name, email and picture must all be present, or the index throws.
+    /// first_name, last_name and picture must be present, or the index throws; an email the
+    /// account does not give is stored empty.
     /// </summary>
     void UserInfohandler(string error, object result)
     {
+        IsResultComing = false;
         if (error != null)
         {
             message = "Facebook login failed. Please try again.";
@@ -229,7 +231,7 @@ public class MultiPlayerFacebookLoginAndData : MonoBehaviour
 
                 string first_name = Regendict["first_name"].ToString();
                 string last_name = Regendict["last_name"].ToString();
-                string email = Regendict["email"].ToString();
+                string email = Regendict.ContainsKey("email") ? Regendict["email"].ToString() : string.Empty;
                 Dictionary<string, object> Picturedict = Regendict["picture"] as Dictionary<string, object>;
                 Dictionary<string, object> dataDict = Picturedict["data"] as Dictionary<string, object>;
                 string tempUrl = dataDict["url"].ToString();

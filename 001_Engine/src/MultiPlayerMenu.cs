@@ -166,7 +166,7 @@ public class MultiPlayerMenu : MonoBehaviour
 		}
 		_PGS.PlayerProgress.CurrentRace = RaceType.GhostRace;
 		_PGS.PlayerProgress.CurrentTrack = Track.Track1;
-		_PGS.PlayerProgress.CurrentKart = Kart.Kart_1;
+		_PGS.PlayerProgress.CurrentKart = (Kart)selectedKart;
 		KGS.NextScene = KGS.GetTrackName(Track.Track1);
 		MultiPlayerMenuNew.IsDownLoadGhostFiles = true;
 		Application.LoadLevel("WaitScene");
@@ -190,7 +190,7 @@ public class MultiPlayerMenu : MonoBehaviour
 			ArrowLeftKart.material.color = new Color(0.9254902f, 0.22745098f, 0.19607843f, 1f);
 		}
 		// Exactly one of the five track markers is red, the one at CurrentRacePointer; the left
-		// arrow is grey only at index 0.
+		// arrow is grey only at index 0, the right one only at index 4.
 		switch (CurrentRacePointer)
 		{
 		case 0:
@@ -230,7 +230,7 @@ public class MultiPlayerMenu : MonoBehaviour
 			TrackPointer5.material.color = new Color(1f, 1f, 1f, 1f);
 			break;
 		case 4:
-			ArrowRightTrack.material.color = new Color(0.9254902f, 0.22745098f, 0.19607843f, 1f);
+			ArrowRightTrack.material.color = new Color(0.57254905f, 0.5921569f, 0.6039216f, 1f);
 			ArrowLeftTrack.material.color = new Color(0.9254902f, 0.22745098f, 0.19607843f, 1f);
 			TrackPointer1.material.color = new Color(1f, 1f, 1f, 1f);
 			TrackPointer2.material.color = new Color(1f, 1f, 1f, 1f);

@@ -30,14 +30,15 @@ public class NewParser : MonoBehaviour {
 		data = data.Trim();
 		
 		object obj = null ;
-		// Parentheses are accepted as array delimiters, just like square brackets.
+		// Parentheses are accepted as array delimiters, just like square brackets. The outer pair
+		// is stripped, as it is for nested values.
 		if(data.StartsWith("[") || data.StartsWith("("))
 		{
-			obj = parseForArray(data);
+			obj = parseForArray(data.Substring(1,data.Length-2));
 		}
 		else if(data.StartsWith("{"))
 		{
-			obj = parseForHashTable(data);
+			obj = parseForHashTable(data.Substring(1,data.Length-2));
 		}
 		return obj;
 	}
@@ -240,12 +241,13 @@ public class NewParser : MonoBehaviour {
 	}
 	/// <summary>
 	/// Returns whatever follows strKey and the one character after it (for example a closing quote
-	/// or a comma). When strKey is not found, or nothing follows, the result is empty, which ends
-	/// the caller's loop.
+	/// or a comma). An empty strKey stands just after the opening quote or bracket at index 0.
+	/// When strKey is not found, or nothing follows, the result is empty, which ends the caller's
+	/// loop.
 	/// </summary>
 	private string removeData(string data, string strKey)
 	{
-		int indexOfKey = data.IndexOf(strKey);
+		int indexOfKey = strKey == string.Empty ? 1 : data.IndexOf(strKey);
 		if(indexOfKey !=-1)
 		{
 			indexOfKey +=strKey.Length +1;

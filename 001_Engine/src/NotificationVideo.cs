@@ -184,12 +184,13 @@ public class NotificationVideo : MonoBehaviour {
 							break;
 						}
 						
+						// Most of the 0.7 s slide-out plays before the prompt is hidden.
+						yield return new WaitForSeconds(0.4f);
 						gameObject.SetActive(false);
 					}
 					else
 					{
 						Application.LoadLevel("WaitScene");
 					}
-		yield return new WaitForSeconds(0.4f);
 	}
 }

@@ -708,7 +708,8 @@ public class PlayerCalculations : MonoBehaviour {
 				GamePlayMusicScript.PlayBG (2);
 			}
 		}
-		// Trophies are written only for places 1 to 3; lower places earn score alone.
+		// Trophies are written only for places 1 to 3, and never over a better one won before;
+		// lower places earn score alone.
 		switch (RacePos) {
 		case 1:
 			Score += 500;
@@ -716,11 +717,13 @@ public class PlayerCalculations : MonoBehaviour {
 			break;
 		case 2:
 			Score += 250;
-			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Silver;
+			if (PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy < Trophy.Silver)
+				PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Silver;
 			break;
 		case 3:
 			Score += 150;
-			PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Bronze;
+			if (PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy < Trophy.Bronze)
+				PGS.PlayerProgress.raceManager.TrackAndRaceInfo [KGS.SelectedLeague].raceProperty [KGS.CurrentRacePointer].trophy = Trophy.Bronze;
 			break;
 		case 4:
 			Score += 100;

@@ -186,9 +186,8 @@ public class RaceMenu : MonoBehaviour
             return;
         }
         _PGS.FuseAPIData.Clear();
-        // Reads PlayerProgress.SelectedLeague, which is zero-based. Example: 0 is logged as
-        // "League 1".
-        _PGS.FuseAPIData.Add("League Played", "League "+ (_PGS.PlayerProgress.SelectedLeague + 1));
+        // Reads the league being raced, which is zero-based. Example: 0 is logged as "League 1".
+        _PGS.FuseAPIData.Add("League Played", "League "+ (KGS.SelectedLeague + 1));
         FlurryAnalytics.logEvent("League Play Count", _PGS.FuseAPIData, false);
         _PGS.fuseboxTable.Clear();
         // Loads the wait scene. KGS.NextScene, set above, names the track scene.

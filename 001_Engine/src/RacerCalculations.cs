@@ -89,6 +89,8 @@ public class RacerCalculations : MonoBehaviour
 
 	public float OriginalSpeed;
 
+	private float PacedSpeed;
+
 	private bool IsInitialized;
 
 	public bool IsMultiPlayerAI;
@@ -1017,6 +1019,7 @@ public class RacerCalculations : MonoBehaviour
 			InvokeRepeating("AISpeedManagement", 3f, 0.1f);
 		}
 		OriginalSpeed = car.MaxSpeed;
+		PacedSpeed = OriginalSpeed;
 		// The spacing between waypoints is taken only from the first two, so every gap is assumed
 		// to match that one.
 		Vector3 vector = PlayerCalculations.waypoints[1].position - PlayerCalculations.waypoints[0].position;
@@ -1448,12 +1451,12 @@ public class RacerCalculations : MonoBehaviour
 		// through the wheel input.
 		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(target), 3f * Time.deltaTime);
 		// Turn tags are read from the main waypoint list even when the kart follows the alternate
-		// path. In a tagged turn the AI runs at 95% of OriginalSpeed and fades in its back light
-		// to about 0.25 alpha.
+		// path. In a tagged turn the AI runs at 95% of the speed its pacing set and fades in its
+		// back light to about 0.25 alpha.
 		if (PlayerCalculations.waypoints[currentWaypoint].tag.Contains("Left"))
 		{
 			Player.GetComponent<Animation>().CrossFade(anims.left.name, 0.5f);
-			base.gameObject.GetComponent<CarControllerN>().SetSpeed(OriginalSpeed * 0.95f);
+			base.gameObject.GetComponent<CarControllerN>().SetSpeed(PacedSpeed * 0.95f);
 			if (alpha < 0.25f)
 			{
 				// Alpha rises at 5 per second and stops once it reaches 0.25. The final step can
@@ -1465,7 +1468,7 @@ public class RacerCalculations : MonoBehaviour
 		else if (PlayerCalculations.waypoints[currentWaypoint].tag.Contains("Right"))
 		{
 			Player.GetComponent<Animation>().CrossFade(anims.right.name, 0.5f);
-			base.gameObject.GetComponent<CarControllerN>().SetSpeed(OriginalSpeed * 0.95f);
+			base.gameObject.GetComponent<CarControllerN>().SetSpeed(PacedSpeed * 0.95f);
 			if (alpha < 0.25f)
 			{
 				alpha += Time.deltaTime * 5f;
@@ -1475,7 +1478,7 @@ public class RacerCalculations : MonoBehaviour
 		else
 		{
 			Player.GetComponent<Animation>().CrossFade(anims.Still.name, 0.5f);
-			base.gameObject.GetComponent<CarControllerN>().SetSpeed(OriginalSpeed);
+			base.gameObject.GetComponent<CarControllerN>().SetSpeed(PacedSpeed);
 			alpha = 0f;
 			BackLight.material.SetColor("_TintColor", new Color(0.5019608f, 0.5019608f, 0.5019608f, alpha));
 		}
@@ -1737,6 +1740,7 @@ public class RacerCalculations : MonoBehaviour
 			// crossing without them, such as reversing over the line, takes a lap off and sets the
 			// last flag. Driving forward over the line again then gives the lap back instead of
 			// counting twice. Ghosts never lose a lap this way.
+			bool isFullLap = CheckPoints[1] && CheckPoints[2];
 			if (CheckPoints[2])
 			{
 				CurrentLap++;
@@ -1746,6 +1750,9 @@ public class RacerCalculations : MonoBehaviour
 				}
 				if (CurrentLap == 1)
 				{
+					// Lap 1 is timed from this crossing, not from the go signal.
+					stopWatchBestTime.Reset();
+					stopWatchBestTime.Start();
 					// Recording starts on lap 1 in every race type except ghost and knockout
 					// races. Ghost races start the replay instead.
 					if (PGS.PlayerProgress.CurrentRace != RaceType.GhostRace && PGS.PlayerProgress.CurrentRace != RaceType.Knockout)
@@ -1773,8 +1780,9 @@ public class RacerCalculations : MonoBehaviour
 				UpdateLapDisplay();
 			}
 			// Lap timing is checked only from lap 2, because the first crossing only starts the
-			// race.
-			if (CurrentLap > 1)
+			// race, and only for a lap driven through every checkpoint: reversing over the line
+			// and driving forward over it again times nothing.
+			if (CurrentLap > 1 && isFullLap)
 			{
 				// A new best lap scores 10 points per second saved, for the human player only.
 				// Going from 45.0 s to 43.5 s adds 15. A best of zero means no lap yet, so the
@@ -1802,7 +1810,7 @@ public class RacerCalculations : MonoBehaviour
 
 					Prime31.PlayGameServices.submitScore( PGS.androidGameCenterBestTimeIDS[ (int)PGS.PlayerProgress.raceManager.TrackAndRaceInfo[ KGS.SelectedLeague ].raceProperty[ KGS.CurrentRacePointer ].track ], (long)tsBesttLapTime.TotalMilliseconds, string.Empty );
 				}
-				// The lap stopwatch restarts at each counted line crossing from lap 2 on, so it
+				// The lap stopwatch restarts here at each timed lap, and on lap 1 above, so it
 				// always holds the time of the current lap.
 				stopWatchBestTime.Reset();
 				stopWatchBestTime.Start();
@@ -1905,26 +1913,26 @@ public class RacerCalculations : MonoBehaviour
 	{
 		// This is rubber-banding against the player, measured in waypoint indices. More than
 		// AIDistance behind on the same lap, or a lap down, gives a boost of AIPickUp. More than 5
-		// ahead on the same lap, or a lap up, halves the speed.
+		// ahead on the same lap, or a lap up, halves the speed. The steering applies it each frame.
 		if ((float)(PlayerCalculations.playerRacerCalculation.currentWaypoint - currentWaypoint) > AIDistance && PlayerCalculations.playerRacerCalculation.CurrentLap == CurrentLap)
 		{
-			car.SetSpeed(OriginalSpeed + AIPickUp);
+			PacedSpeed = OriginalSpeed + AIPickUp;
 		}
 		else if (PlayerCalculations.playerRacerCalculation.CurrentLap > CurrentLap)
 		{
-			car.SetSpeed(OriginalSpeed + AIPickUp);
+			PacedSpeed = OriginalSpeed + AIPickUp;
 		}
 		else if (currentWaypoint - PlayerCalculations.playerRacerCalculation.currentWaypoint > 5 && PlayerCalculations.playerRacerCalculation.CurrentLap == CurrentLap)
 		{
-			car.SetSpeed(OriginalSpeed / 2f);
+			PacedSpeed = OriginalSpeed / 2f;
 		}
 		else if (PlayerCalculations.playerRacerCalculation.CurrentLap < CurrentLap)
 		{
-			car.SetSpeed(OriginalSpeed / 2f);
+			PacedSpeed = OriginalSpeed / 2f;
 		}
 		else
 		{
-			car.SetSpeed(OriginalSpeed);
+			PacedSpeed = OriginalSpeed;
 		}
 	}
 

@@ -121,7 +121,8 @@ public class UnlockNotification : MonoBehaviour
             parameters.Add("contentURL", _PGS.ApplicationURL);
             parameters.Add("title", _PGS.ApplicationName);
             parameters.Add("imageURL", _PGS.fbApplicationImageLink);
-            parameters.Add("description", "I have unlocked an awesome new Kart - " + KGS.GetKartName("Kart" + (_PGS.PlayerProgress.SelectedLeague + 1)));
+            // The kart the unlock screen names: the one the raced league unlocks.
+            parameters.Add("description", "I have unlocked an awesome new Kart - " + KGS.GetKartName("Kart" + (KGS.SelectedLeague + 2)));
             FacebookAndroid.showFacebookShareDialog(parameters);
         }
         else

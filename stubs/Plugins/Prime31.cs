@@ -158,7 +158,7 @@ namespace Prime31
             graphRequest(graphPath, httpMethod, new Dictionary<string, object>(), completionHandler);
         }
 
-        /// <summary>Answers "me?fields=a,b(...)" with those fields of the signed-in account.</summary>
+        /// <summary>Answers "me?fields=a,b(...)" with those fields the signed-in account has.</summary>
         public void graphRequest(string graphPath, HTTPVerb httpMethod, Dictionary<string, object> parameters, Action<string, object> completionHandler)
         {
             Dictionary<string, object> me = FacebookAndroid.Account;
@@ -173,7 +173,7 @@ namespace Prime31
             foreach (string field in graphPath.Substring("me?fields=".Length).Split(','))
             {
                 string key = field.Split('.', '(')[0];
-                if (me.ContainsKey(key)) result[key] = me[key];
+                if (me.ContainsKey(key) && me[key] != null) result[key] = me[key];
             }
             FacebookManager.RaiseGraphRequestCompleted(result);
             completionHandler(null, result);

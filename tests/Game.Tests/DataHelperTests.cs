@@ -73,9 +73,9 @@ namespace Game.Tests
         [Fact]
         public void UniqueAdSlotsDropEmptiesAndKeepTheLastCopy()
         {
-            var slots = new Placenment { General = "a", GameOver = "b", LevelSelection = "a", HelpMenu = "a", StoreMenu = "c", Profile = null };
+            var slots = new Placenment { General = "a", PauseMenu = "p", GameOver = "b", GameWin = "b", LevelSelection = "a", HelpMenu = "a", StoreMenu = "c", Profile = null };
 
-            Assert.Equal(new[] { "b", "a", "c" }, slots.ToUniqueStringArray());
+            Assert.Equal(new[] { "p", "b", "a", "c" }, slots.ToUniqueStringArray());
         }
 
         [Fact]
@@ -98,6 +98,12 @@ namespace Game.Tests
             Assert.Equal("Ana B", best["name"]);
             Assert.Equal("true", best["won"]);
             Assert.Null(parser.parseJson("karts: 1"));
+
+            Assert.Equal(new object[] { "1", "a" }, ((ArrayList)parser.parseJson("[1,\"a\"]")).ToArray());
+            var flat = (Hashtable)parser.parseJson("{\"n\":\"\",\"laps\":[[],2],\"last\":7}");
+            Assert.Equal("", flat["n"]);
+            Assert.Equal("2", ((ArrayList)flat["laps"])[1]);
+            Assert.Equal("7", flat["last"]);
         }
     }
 }

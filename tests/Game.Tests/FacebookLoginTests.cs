@@ -34,6 +34,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAccountWithoutEmailEntersAndASecondLoginInTheSameRunAsksAgain()
+        {
+            FacebookAndroid.signInAccount("1002", "Bo Reis", "Bo", "Reis", null, "https://graph.example/1002/picture.jpg");
+            OpenMainMenuScene();
+
+            Press("FacebookLoginClick");
+            Assert.Equal("Bo", _PGS.CurrentProfile.FirstName);
+            Assert.Equal(string.Empty, _PGS.CurrentProfile.EMailID);
+            Assert.Equal("LOGIN", _PGS.CurrentProfile.Status);
+
+            SignInAccount();
+            Press("FacebookLoginClick");
+            Assert.Equal("Ana", _PGS.CurrentProfile.FirstName);
+            Assert.Equal("ana@mail.example", _PGS.CurrentProfile.EMailID);
+        }
+
+        [Fact]
         public void OfflineLoginWarnsAndCanBeTriedAgainOnline()
         {
             SignInAccount();

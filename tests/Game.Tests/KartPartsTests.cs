@@ -37,7 +37,7 @@ namespace Game.Tests
             wheel.car = car;
             GameObject mudguard = Build("Mudguard", go =>
             {
-                go.transform.localPosition = new Vector3(1, 0.5f, 2);
+                go.transform.localPosition = new Vector3(1, 0.5f, 2.3f);
                 go.AddComponent<Mudguard>().wheel = wheel;
             }, kart.transform);
             GameObject suspension = Build("Suspension", go =>
@@ -60,7 +60,7 @@ namespace Game.Tests
 
             Assert.Equal("22 mph \nGear: 5/5\nRevs 100%\nThrottle: 100%\n", dashboard.GetComponent<GUIText>().text);
             Assert.True(kart.transform.position.magnitude > 5);
-            AssertNear(wheelModel.position + new Vector3(0, 0.5f, 0), mudguard.transform.position);
+            AssertNear(new Vector3(1, 0.5f, 2.3f), mudguard.transform.localPosition);
             Assert.Equal(Quaternion.Euler(0, 10, 0), mudguard.transform.localRotation);
             AssertNear(new Vector3(1, 0.4f, 2), suspension.transform.localPosition);
         }

@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
 using IxlaVel.Gaming.Engine;
 using UnityEngine;
 using Xunit;
@@ -24,6 +27,9 @@ namespace Game.Tests
             Press("OpenMultiPlayerMenu");
             Press("RightMultiPlayerKart");
             Run(1);
+            int completions = 0;
+            var downloads = (WebClient)typeof(_PGS).GetField("webClient", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            downloads.DownloadFileCompleted += (sender, e) => Interlocked.Increment(ref completions);
 
             Press("StartMultiPlayerRace");
             Run(0.1f);
@@ -42,6 +48,7 @@ namespace Game.Tests
             Assert.Equal(RaceType.GhostRace, _PGS.PlayerProgress.CurrentRace);
             Assert.Equal(Track.Track2, _PGS.PlayerProgress.CurrentTrack);
             Assert.Equal(Kart.Kart_2, _PGS.PlayerProgress.CurrentKart);
+            Assert.Equal(3, completions);  // the download's completion leaves the thread it runs on working
 
             Make("WaitScene", typeof(WaitScene));
             Run(0.1f);
@@ -116,7 +123,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OlderMenuRefusesALockedKartAsksToConnectWarnsOfflineAndElseStartsAGhostRaceOnTrack1()
+        public void OlderMenuRefusesALockedKartAsksToConnectWarnsOfflineAndElseStartsAGhostRaceOnTrack1WithTheChosenKart()
         {
             OpenOlderMultiPlayerScene();
 
@@ -136,12 +143,14 @@ namespace Game.Tests
             Assert.Equal("MainMenu", Application.loadedLevelName);
 
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            _PGS.PlayerProgress.IsLeague1Finished = true;
+            Press("RightMultiPlayerKart");
             Press("StartMultiPlayerRace");
             Make("WaitScene", typeof(WaitScene));
             Run(0.1f);
 
             Assert.Equal(RaceType.GhostRace, _PGS.PlayerProgress.CurrentRace);
-            Assert.Equal(Kart.Kart_1, _PGS.PlayerProgress.CurrentKart);
+            Assert.Equal(Kart.Kart_2, _PGS.PlayerProgress.CurrentKart);
             Assert.Equal("01_France", Application.loadedLevelName);
         }
     }

@@ -105,11 +105,22 @@ namespace Game.Tests
             CrossStartLine(Player);
             Assert.Equal(1, player.CurrentLap);
             PassAll(Player, 4, 8, 12);
+            System.Threading.Thread.Sleep(200);
+            Run(0.02f);
             CrossStartLine(Player);
 
             Assert.Equal(2, player.CurrentLap);
             Assert.Equal("2/", GameObject.Find("Lap").GetComponent<exSpriteFont>().text);
             Assert.Equal("2", GameObject.Find("LapTotal").GetComponent<exSpriteFont>().text);
+
+            // backwards over the line and forward again: the lap comes back, and no lap is timed
+            int score = PlayerCalculations.Score;
+            Run(0.02f);
+            CrossStartLine(Player);
+            CrossStartLine(Player);
+            Assert.Equal(2, player.CurrentLap);
+            Assert.Equal(score, PlayerCalculations.Score);
+            Assert.True(System.TimeSpan.Parse(League(0).raceProperty[3].BestTime) >= System.TimeSpan.FromSeconds(0.1));
         }
 
         [Fact]
@@ -162,13 +173,15 @@ namespace Game.Tests
 
             Pass(rival, 0);
             Pass(Player, 11);
-            Assert.Contains(pace + 20, SampleMaxSpeed(car));
+            Run(0.2f);
+            Assert.All(SampleMaxSpeed(car), speed => Assert.Equal((pace + 20) * 0.95f, speed, 3));
             Pass(rival, 9);
             Pass(Player, 2);
-            Assert.Contains(pace / 2, SampleMaxSpeed(car));
+            Run(0.2f);
+            Assert.All(SampleMaxSpeed(car), speed => Assert.Equal(pace / 2, speed, 3));
         }
 
-        /// <summary>The car's top speed over ten frames: the pacing sets it every 0.1 s, the steering every frame.</summary>
+        /// <summary>The car's top speed over ten frames: the steering sets it every frame from the pacing (every 0.1 s).</summary>
         static float[] SampleMaxSpeed(CarControllerN car)
         {
             return Enumerable.Range(0, 10).Select(i => { EngineHost.Frame(0.02f); return car.MaxSpeed; }).ToArray();
@@ -220,6 +233,27 @@ namespace Game.Tests
             Assert.Equal("You have become the\n World Champion", UnlockScreen.UnlockText.text);
         }
 
+        [Fact]
+        public void ThirdPlaceInARaceWonBeforeKeepsItsGoldTrophy()
+        {
+            OpenTrackScene(0, 3);
+            League(0).raceProperty[3].trophy = Trophy.Gold;
+            RunCountdown();
+            foreach (GameObject kart in Karts()) CrossStartLine(kart);
+            foreach (GameObject rival in Rivals.Take(2))
+            {
+                DriveLap(rival);
+                DriveLap(rival);
+                PassAll(rival, 0, 1);
+            }
+            DriveLap(Player);
+            DriveLap(Player);
+            Wait(9);
+
+            Assert.Equal(3, PlayerCalculations.RacePos);
+            Assert.Equal(Trophy.Gold, League(0).raceProperty[3].trophy);
+        }
+
         /// <summary>The player drives all the race's laps while the rivals stay on the grid.</summary>
         void WinByLaps()
         {
@@ -249,6 +283,8 @@ namespace Game.Tests
             Assert.Equal(new[] { 0f, 1f, 10f }, Inputs(car));
             Touch(1200, 300);
             Assert.Equal(new[] { 1f, 0f, 10f }, Inputs(car));
+            Lift();
+            Assert.Equal(new[] { 0f, 0f, 10f }, Inputs(car));
             Touch(640, 300);
             Assert.Equal(new[] { 0f, 0f, 10f }, Inputs(car));
 
@@ -257,6 +293,8 @@ namespace Game.Tests
             Assert.Equal(new[] { 1f, 0f, 10f }, Inputs(car));
             Touch(1000, 300);
             Assert.Equal(new[] { 0f, 1f, 10f }, Inputs(car));
+            Touch(1000, 300, TouchPhase.Canceled);
+            Assert.Equal(new[] { 0f, 0f, 10f }, Inputs(car));
 
             Press("SelectControls", "4");
             Touch(100, 360);
@@ -264,14 +302,23 @@ namespace Game.Tests
             Assert.Equal(16f, car.MaxSpeed);
             Touch(1200, 360);
             Assert.Equal(new[] { 1f, 0f, 12.5f }, Inputs(car));
+            Lift();
+            Assert.Equal(new[] { 1f, 0f, 0f }, Inputs(car));
             Touch(640, 100);
             Assert.Equal(new[] { 0f, 1f, 0f }, Inputs(car));
         }
 
         /// <summary>A finger held at the screen point (y from the bottom), for a few frames.</summary>
-        static void Touch(float x, float y)
+        static void Touch(float x, float y, TouchPhase phase = TouchPhase.Stationary)
         {
-            Input.touches = new[] { new Touch { position = new Vector2(x, y), phase = TouchPhase.Stationary } };
+            Input.touches = new[] { new Touch { position = new Vector2(x, y), phase = phase } };
+            Run(0.1f);
+        }
+
+        /// <summary>The finger gone between two physics steps, so no step saw it end.</summary>
+        static void Lift()
+        {
+            Input.touches = new Touch[0];
             Run(0.1f);
         }
 

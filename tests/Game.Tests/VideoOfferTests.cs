@@ -99,6 +99,7 @@ namespace Game.Tests
             Assert.True(gameOver.NextSprintRaceObject.activeSelf);
             Assert.False(gameOver.NextLapRaceObject.activeSelf);
             Assert.False(gameOver.NextKnockOutRaceObject.activeSelf);
+            Run(0.5f);
             Assert.Null(GameObject.Find("NotificationVideo"));
             Assert.Equal("01_France", Application.loadedLevelName);
             Assert.Equal("02_Florida", KGS.NextScene);

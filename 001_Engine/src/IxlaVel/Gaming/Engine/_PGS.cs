@@ -86,6 +86,7 @@ namespace IxlaVel.Gaming.Engine
         public static string LocalPath;
         private string localFile;
         private string FileName;
+        private float PlayTimeCountedTo;
         public static List<string> RandomNamesSetted;
 
         public static string nativeimagesquence= "logo0001.png,logo0002.png,logo0003.png,logo0004.png,logo0005.png,logo0006.png," +
@@ -235,8 +236,9 @@ namespace IxlaVel.Gaming.Engine
         }
 
         /// <summary>
-        /// On pause, the time since startup is added to the stored "Time" total. Example: stored
-        /// 1800 s plus 1800 s this run gives 3600 s, reported as 1 hour.
+        /// On pause, the time played since startup or the last resume is added to the stored
+        /// "Time" total. Example: stored 1800 s plus 1800 s this run gives 3600 s, reported as 1
+        /// hour.
         /// </summary>
         void OnApplicationPause(bool isPause)
         {
@@ -244,9 +246,8 @@ namespace IxlaVel.Gaming.Engine
             {
 
                 FuseAPIData.Clear();
-                // realtimeSinceStartup counts from app start, not from the last pause, so each
-                // pause in one run adds the whole elapsed time again.
-                PlayerPrefs.SetFloat("Time", PlayerPrefs.GetFloat("Time", 0) + Time.realtimeSinceStartup);
+                PlayerPrefs.SetFloat("Time", PlayerPrefs.GetFloat("Time", 0) + Time.realtimeSinceStartup - PlayTimeCountedTo);
+                PlayTimeCountedTo = Time.realtimeSinceStartup;
                 FuseAPIData.Add(MACAddress.ToString(), (PlayerPrefs.GetFloat("Time")/(3600)).ToString());
                 FlurryAnalytics.logEvent("Average GamePlay Hours", FuseAPIData);
                 FuseAPIData.Clear();
@@ -258,6 +259,10 @@ namespace IxlaVel.Gaming.Engine
 
                 FlurryAnalytics.logEvent("League Play Time", FuseAPIData);
                 FuseAPIData.Clear();
+            }
+            else
+            {
+                PlayTimeCountedTo = Time.realtimeSinceStartup;
             }
         }
 
@@ -529,6 +534,7 @@ namespace IxlaVel.Gaming.Engine
         #region is download file
         public static bool IsDownLoadingFile = false;
         public static bool IsUploadingFile = false;
+        private Thread DownLoader;
         /// <summary>
         /// The file name goes through the shared static FileNameD, so a second request before the
         /// first starts can replace the name the thread reads.
@@ -537,7 +543,7 @@ namespace IxlaVel.Gaming.Engine
         {
             FileNameD = args.Data;
             IsDownLoadingFile = true;
-            Thread DownLoader = new Thread(DownLoadFile);            
+            DownLoader = new Thread(DownLoadFile);            
             DownLoader.Start();
         }
         #endregion
@@ -566,7 +572,7 @@ namespace IxlaVel.Gaming.Engine
         /// Waits 3 seconds before building the form. After the upload, the local ghost file is
         /// deleted whether or not the upload succeeded.
         /// </summary>
-        IEnumerator UploadFileCoroutine()
+        IEnumerator UploadFileCoroutine(string FileName, string localFile)
         {
             yield return new WaitForSeconds(3);
             EtceteraAndroid.showProgressDialog("Please Wait", "Loading...");
@@ -604,14 +610,14 @@ namespace IxlaVel.Gaming.Engine
         }
 
         /// <summary>
-        /// FileName and localFile are instance fields, so an upload started during another's
-        /// 3-second wait replaces the data the first one sends.
+        /// Each upload takes its own file name and data, so an upload started during another's
+        /// 3-second wait leaves the first one's file as it was.
         /// </summary>
         private void UploadFile(ButtonEventArgs args)
         {
             FileName = args.Data;
             localFile = IxlaVel.Gaming.Engine.IO.File.ReadFile(FileName + ".xml");
-            StartCoroutine(UploadFileCoroutine());
+            StartCoroutine(UploadFileCoroutine(FileName, localFile));
         }
 
         void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -620,7 +626,7 @@ namespace IxlaVel.Gaming.Engine
         void Completed(object sender, AsyncCompletedEventArgs e)
         {
             IsDownLoadingFile = false;           
-            Thread.CurrentThread.Abort();
+            DownLoader.Abort();
         }
 
         /// <summary>
@@ -679,6 +685,7 @@ namespace IxlaVel.Gaming.Engine
                 if (availability)
                 {
                     GhostData temp = (GhostData)GameEngine.Deserialize(typeof(GhostData), data, SerializationType.XML);
+                    if (temp == null) return ret;
                     Debug.Log(temp.PlayerName);
                     if (temp.PlayerName.ToLower().Contains("guest"))
                     {

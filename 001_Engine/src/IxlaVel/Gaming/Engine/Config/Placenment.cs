@@ -112,7 +112,9 @@ namespace IxlaVel.Gaming.Engine.Config
             List<string> questArray = new List<string>();
             questArray.Add(General);
             questArray.Add(MainMenu);
+            questArray.Add(PauseMenu);
             questArray.Add(GameOver);
+            questArray.Add(GameWin);
             questArray.Add(LevelSelection);
             questArray.Add(HelpMenu);
             questArray.Add(RecordsMenu);

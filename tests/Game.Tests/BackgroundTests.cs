@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J16: the phone sends OnApplicationPause(true) when the game goes to the background.</summary>
+    /// <summary>The phone sends OnApplicationPause(true) when the game goes to the background.</summary>
     public class BackgroundTests : GameTest
     {
         GameObject pgs, scheduler;

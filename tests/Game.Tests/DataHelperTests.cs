@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J18: the data helpers the menus and the race rest on.</summary>
+    /// <summary>The data helpers the menus and the race rest on.</summary>
     public class DataHelperTests : GameTest
     {
         [Fact]

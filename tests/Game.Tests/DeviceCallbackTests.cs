@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J15: what the native side sends to the startup scene's PGS object.</summary>
+    /// <summary>What the native side sends to the startup scene's PGS object.</summary>
     public class DeviceCallbackTests : GameTest
     {
         GameObject pgs;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J12: the Facebook login, the guest entry and entering the game.</summary>
+    /// <summary>The Facebook login, the guest entry and entering the game.</summary>
     public class FacebookLoginTests : OnlineMenuTest
     {
         [Fact]

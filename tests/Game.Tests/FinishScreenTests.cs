@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J11: the finish and unlock screens.</summary>
+    /// <summary>The finish and unlock screens.</summary>
     public class FinishScreenTests : TrackSceneTest
     {
         static Renderer Find(string name) { return GameObject.Find(name).GetComponent<Renderer>(); }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J13's race part: a ghost race in the track scene replays three recorded runs.</summary>
+    /// <summary>A ghost race in the track scene replays three recorded runs.</summary>
     public class GhostRaceTests : TrackSceneTest
     {
         /// <summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J14: a saved ghost run is uploaded to the server, which then offers it for its track.</summary>
+    /// <summary>A saved ghost run is uploaded to the server, which then offers it for its track.</summary>
     public class GhostUploadTests : OnlineMenuTest
     {
         string LocalFile { get { return Path.Combine(DataFolder, "ghost-ana.xml"); } }

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J5: the help screen.</summary>
+    /// <summary>The help screen.</summary>
     public class HelpMenuTests : MenuScreenTest
     {
         HelpMenu help;

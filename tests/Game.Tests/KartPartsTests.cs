@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J17: the kart's parts and the track's effects, as their scene objects hold them.</summary>
+    /// <summary>The kart's parts and the track's effects, as their scene objects hold them.</summary>
     public class KartPartsTests : GameTest
     {
         /// <summary>Sets a private [SerializeField] value as the inspector does.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J2: the main menu.</summary>
+    /// <summary>The main menu.</summary>
     public class MainMenuTests : MenuSceneTest
     {
         const string MenuAd = "AdsManager.ShowAds: MainMenu";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J13: the multiplayer ghost race, up to its start through WaitScene.</summary>
+    /// <summary>The multiplayer ghost race, up to its start through WaitScene.</summary>
     public class MultiPlayerTests : OnlineMenuTest
     {
         [Fact]

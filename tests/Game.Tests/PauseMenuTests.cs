@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J10: the pause menu.</summary>
+    /// <summary>The pause menu.</summary>
     public class PauseMenuTests : TrackSceneTest
     {
         [Fact]

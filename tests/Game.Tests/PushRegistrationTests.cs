@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J15, the push part: the device token the native side sends is registered with the push server.</summary>
+    /// <summary>The device token the native side sends is registered with the push server.</summary>
     public class PushRegistrationTests : OnlineMenuTest
     {
         [Fact]

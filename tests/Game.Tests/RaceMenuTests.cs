@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J6: the race menu.</summary>
+    /// <summary>The race menu.</summary>
     public class RaceMenuTests : RaceMenuScene
     {
         [Fact]

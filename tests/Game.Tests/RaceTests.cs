@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J9: the race in a track scene.</summary>
+    /// <summary>The race in a track scene.</summary>
     public class RaceTests : TrackSceneTest
     {
         static TrackAndRaceInformation League(int league) { return _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[league]; }

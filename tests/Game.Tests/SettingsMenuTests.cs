@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J3: the settings screen.</summary>
+    /// <summary>The settings screen.</summary>
     public class SettingsMenuTests : MenuScreenTest
     {
         static void Knob(KnobEventIDs id, object value, Vector3 handle = default(Vector3))

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J1: the startup scene's PGS loads or creates the saved game and hands over to the menu.</summary>
+    /// <summary>The startup scene's PGS loads or creates the saved game and hands over to the menu.</summary>
     public class StartupTests : GameTest
     {
         string ProfileFile { get { return Path.Combine(DataFolder, "GarviZoDetail.gpdi"); } }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J4: the store; billing answers unpaid unless a test's own call owns a product.</summary>
+    /// <summary>The store; billing answers unpaid unless a test's own call owns a product.</summary>
     public class StoreMenuTests : MenuScreenTest
     {
         StoreMenu OpenStore()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J7: the video kart offer on the fifth race of a league.</summary>
+    /// <summary>The video kart offer on the fifth race of a league.</summary>
     public class VideoOfferTests : RaceMenuScene
     {
         /// <summary>The race menu on league 1's fifth race (Sprint on Track2), Razor still locked,

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J8: the WaitScene's script loads KGS.NextScene.</summary>
+    /// <summary>The WaitScene's script loads KGS.NextScene.</summary>
     public class WaitSceneTests : RaceMenuScene
     {
         [Fact]

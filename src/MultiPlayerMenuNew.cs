@@ -123,8 +123,8 @@ public class MultiPlayerMenuNew : MonoBehaviour
 		this.selectedKart = (int)_PGS.PlayerProgress.CurrentKart;
 		// The starting track is the current race of the saved league, and CurrentRacePointer is
 		// set to that race's index.
-		this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[(int)_PGS.PlayerProgress.SelectedLeague].raceProperty[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[(int)_PGS.PlayerProgress.SelectedLeague].CurrentRaceIndex].track;
-		KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[(int)_PGS.PlayerProgress.SelectedLeague].CurrentRaceIndex;
+		this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].raceProperty[_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].CurrentRaceIndex].track;
+		KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[_PGS.PlayerProgress.SelectedLeague].CurrentRaceIndex;
 		this.SetScene();
 	}
 
@@ -518,22 +518,22 @@ public class MultiPlayerMenuNew : MonoBehaviour
 		{
 		case "1":
 			KGS.SelectedLeague = 0;
-			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
+			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
 			KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex;
 			break;
 		case "2":
 			KGS.SelectedLeague = 1;
-			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
+			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
 			KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex;
 			break;
 		case "3":
 			KGS.SelectedLeague = 2;
-			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
+			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
 			KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex;
 			break;
 		case "4":
 			KGS.SelectedLeague = 3;
-			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[(int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
+			this.selectedTrack = (int)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex].track;
 			KGS.CurrentRacePointer = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].CurrentRaceIndex;
 			break;
 		}

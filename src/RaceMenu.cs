@@ -167,9 +167,9 @@ public class RaceMenu : MonoBehaviour
 
         // Track, kart and race are written before the video check below, so they are saved even
         // when the race does not load.
-        _PGS.PlayerProgress.CurrentTrack = (Track)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track;
+        _PGS.PlayerProgress.CurrentTrack = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].track;
         _PGS.PlayerProgress.CurrentKart = (Kart)selectedKart;
-        _PGS.PlayerProgress.CurrentRace = (RaceType)_PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].race;
+        _PGS.PlayerProgress.CurrentRace = _PGS.PlayerProgress.raceManager.TrackAndRaceInfo[KGS.SelectedLeague].raceProperty[KGS.CurrentRacePointer].race;
         KGS.NextScene = KGS.GetTrackName(_PGS.PlayerProgress.CurrentTrack);
         // Saved before the possible early return, so the choice survives the video offer.
         _PGS.SavePlayerPreferences();
@@ -236,7 +236,7 @@ public class RaceMenu : MonoBehaviour
     private void SetScene()
     {
         // KartTextures must hold at least five entries, one per kart index 0..4.
-        SelectedKartRend.material.mainTexture = KartTextures[(int)selectedKart];
+        SelectedKartRend.material.mainTexture = KartTextures[selectedKart];
 
         // Greys the left arrow at the first kart and the right arrow at the last kart. Otherwise
         // both arrows are red.

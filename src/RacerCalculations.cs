@@ -1361,7 +1361,7 @@ public class RacerCalculations : MonoBehaviour
 					// Floor(x) >= 0 holds exactly when x >= 0. So the kart is hidden for the first
 					// 0.125 s of every 0.5 s and shown for the rest. At 0.3 s, 0.3 % 0.5 − 0.125 =
 					// 0.175, so it is visible. At 0.6 s, 0.1 − 0.125 < 0, so it is hidden.
-					kartTex[j].enabled = ((Mathf.Floor(timeReset % 0.5f - 0.125f) >= 0f) ? true : false);
+					kartTex[j].enabled = Mathf.Floor(timeReset % 0.5f - 0.125f) >= 0f;
 				}
 			}
 		}
@@ -1379,7 +1379,7 @@ public class RacerCalculations : MonoBehaviour
 			}
 			for (int l = 0; l < kartTex.Length; l++)
 			{
-				if ((bool)kartTex[l])
+				if (kartTex[l])
 				{
 					kartTex[l].enabled = true;
 				}
@@ -1914,7 +1914,7 @@ public class RacerCalculations : MonoBehaviour
 		// This is rubber-banding against the player, measured in waypoint indices. More than
 		// AIDistance behind on the same lap, or a lap down, gives a boost of AIPickUp. More than 5
 		// ahead on the same lap, or a lap up, halves the speed. The steering applies it each frame.
-		if ((float)(PlayerCalculations.playerRacerCalculation.currentWaypoint - currentWaypoint) > AIDistance && PlayerCalculations.playerRacerCalculation.CurrentLap == CurrentLap)
+		if (PlayerCalculations.playerRacerCalculation.currentWaypoint - currentWaypoint > AIDistance && PlayerCalculations.playerRacerCalculation.CurrentLap == CurrentLap)
 		{
 			PacedSpeed = OriginalSpeed + AIPickUp;
 		}

@@ -9,7 +9,7 @@ public partial class destroyThisTimed : MonoBehaviour
     public virtual void  Start()
     {
         // Removes the whole GameObject destroyTime seconds after Start; defaults to 2.
-        UnityEngine.Object.Destroy((UnityEngine.Object)gameObject, destroyTime);
+        UnityEngine.Object.Destroy(gameObject, destroyTime);
     }
     public virtual void  Update()
     {

@@ -736,7 +736,7 @@ namespace IxlaVel.Gaming.Engine
                 Debug.Log("---> " + e.Message);
                 EtceteraAndroid.showAlert("Network error", "There is a network issue. Please check your internet connection or try again","Ok");
                 EtceteraAndroid.hideProgressDialog();
-                SingletonAuto<NotificationCentre>.Me.PostNotification((UnityEngine.Component)null, "ResetMultiPlayerMenu");
+                SingletonAuto<NotificationCentre>.Me.PostNotification(null, "ResetMultiPlayerMenu");
                 return false;
             }
             return ret;

@@ -263,8 +263,7 @@ public class CarUserControl: MonoBehaviour
                     case ControlPad.Tilt_AutoAccel_Brake:
                       
                         // Tilt is passed straight through as steering with no dead zone or clamp.
-                        float mobileh = Input.acceleration.x;
-                        h = mobileh;
+                        h = Input.acceleration.x;
                       
 
                         v = 1;
@@ -284,8 +283,7 @@ public class CarUserControl: MonoBehaviour
 
                     case ControlPad.Tilt_Accel_Brake:
                     case ControlPad.Tilt_Accel_BrakeFlipped:
-                        float mobileheightBraked = Input.acceleration.x;
-                        h = mobileheightBraked;
+                        h = Input.acceleration.x;
                         // Accel is tested before brake. With neither pressed, v stays 0 and the
                         // car coasts while both pads dim to half alpha.
                         if (rectAccel.Contains(postch))

@@ -278,13 +278,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_1_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -337,13 +334,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_1_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -396,13 +390,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_1_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_1_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -455,13 +446,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_2_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -514,13 +502,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_2_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -573,13 +558,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_2_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_2_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -632,13 +614,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_3_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -691,13 +670,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_3_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -750,13 +726,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_3_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_3_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -810,13 +783,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_4_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -869,13 +839,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_4_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -928,13 +895,10 @@ public class RacerCalculations : MonoBehaviour
                             texture = mainTexture;
                             transform.FindChild("Kart_4_Stearing").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_FLWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                            texture = texture;
                             transform.FindChild("Kart_4_BRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                             tempMat1.mainTexture = texture;
@@ -989,13 +953,10 @@ public class RacerCalculations : MonoBehaviour
                     texture = mainTexture;
                     transform.FindChild("ArialAtom_Sterring").GetComponent<Renderer>().material.mainTexture = texture;
 
-                    texture = texture;
                     transform.FindChild("ArialAtom_RRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                    texture = texture;
                     transform.FindChild("ArialAtom_RFWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
-                    texture = texture;
                     transform.FindChild("ArialAtom_LRWheel").GetComponent<Renderer>().material.mainTexture = texture;
 
                     tempMat2.mainTexture = texture;
@@ -1022,8 +983,7 @@ public class RacerCalculations : MonoBehaviour
 		PacedSpeed = OriginalSpeed;
 		// The spacing between waypoints is taken only from the first two, so every gap is assumed
 		// to match that one.
-		Vector3 vector = PlayerCalculations.waypoints[1].position - PlayerCalculations.waypoints[0].position;
-		DistanceBetweenTwoWaypoints = vector.magnitude;
+		DistanceBetweenTwoWaypoints = (PlayerCalculations.waypoints[1].position - PlayerCalculations.waypoints[0].position).magnitude;
 		// The child "Collider" gets the kart's tag, and its name is what other karts' raycasts
 		// look for.
 		transform.FindChild("Collider").tag = base.gameObject.tag;
@@ -1126,12 +1086,11 @@ public class RacerCalculations : MonoBehaviour
 	{
 		if (!PlayerCalculations.IsRaceFinished)
 		{
-			float num = 0.11f;
 			if (CurrentLap > 0)
 			{
 				// The ghost aims ahead of its recorded point by speed × 0.11 s along its facing.
 				// When it falls more than 4 behind that point, it jumps straight to it.
-				Vector3 vector = mhGhostPosition + base.transform.forward * m_Speed * num;
+				Vector3 vector = mhGhostPosition + base.transform.forward * m_Speed * 0.11f;
 				newPosition = Vector3.MoveTowards(base.transform.position, vector, m_Speed * Time.deltaTime);
 				if ((base.transform.position - vector).magnitude > 4f)
 				{
@@ -1681,8 +1640,6 @@ public class RacerCalculations : MonoBehaviour
 			if (!PlayerCalculations.IsRaceFinished && !GetComponent<Rigidbody>().isKinematic)
 			{
 				GetComponent<Rigidbody>().velocity = Vector3.zero;
-				Vector3 vector = transform.InverseTransformDirection(GetComponent<Rigidbody>().velocity);
-				vector.z = 10f;
 				StartCoroutine(AddForceToBody());
 				IsFromWrongDirec = false;
 			}

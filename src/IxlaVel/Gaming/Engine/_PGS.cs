@@ -703,26 +703,25 @@ namespace IxlaVel.Gaming.Engine
 
                     if (temp != null)
                     {
-                        GhostData tempData = temp;
                         ButtonEventArgs args = new ButtonEventArgs();
                         // The kart index prefix runs 0 to 4, as in "2_name" for Kart_3. An
                         // unlisted kart leaves Data unset.
-                        switch (tempData.kart)
+                        switch (temp.kart)
                         {
                             case Kart.Kart_1:
-                                args.Data = "0_"+tempData.PlayerName; 
+                                args.Data = "0_"+temp.PlayerName; 
                                 break;
                             case Kart.Kart_2: 
-                                args.Data = "1_"+tempData.PlayerName;
+                                args.Data = "1_"+temp.PlayerName;
                                 break;
                             case Kart.Kart_3: 
-                                args.Data = "2_"+tempData.PlayerName;
+                                args.Data = "2_"+temp.PlayerName;
                                 break;
                             case Kart.Kart_4: 
-                                args.Data = "3_"+tempData.PlayerName;
+                                args.Data = "3_"+temp.PlayerName;
                                 break;
                             case Kart.Kart_5: 
-                                args.Data = "4_"+tempData.PlayerName;
+                                args.Data = "4_"+temp.PlayerName;
                                 break;
                         }
                         SingletonAuto<NotificationCentre>.Me.PostNotification(new Notification(null, "SetMultiPlayerFields", args));

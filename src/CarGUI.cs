@@ -6,7 +6,7 @@ public class CarGUI : MonoBehaviour
     /// <summary>
     /// Multiplying metres per second by this gives miles per hour, so 10 m/s reads as 22 mph.
     /// </summary>
-    const float MphtoMps = 2.237f;
+    const float MpsToMph = 2.237f;
 
     
     public UnityStandardAssets.Vehicles.Car.CarControllerN car;            // Car to display the details of
@@ -21,7 +21,7 @@ public class CarGUI : MonoBehaviour
     {
 // calculate the required values, and set the GUIText with the formatted string
      
-        object[] values = new object[5] {car.CurrentSpeed * MphtoMps, car.GetGearNo() + 1, 5, car.RevsFactor, car.AccelInput};
+        object[] values = new object[5] {car.CurrentSpeed * MpsToMph, car.GetGearNo() + 1, 5, car.RevsFactor, car.AccelInput};
         // Runs every frame. The gear is shown one-based out of a fixed total of 5.
         GetComponent< GUIText >().text = string.Format(display, values);
     }

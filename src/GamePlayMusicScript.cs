@@ -18,14 +18,14 @@ public class GamePlayMusicScript : MonoBehaviour
     public static List<AudioClip> SFXSoundsStatic;
     public static List<AudioClip> BGSoundsStatic;
     public static AudioSource SFXSourceStatic;
-    public static AudioSource BGSourceStatic2;
+    public static AudioSource BGSourceStatic;
 
     void Awake()
     {
         SFXSoundsStatic = SFXSounds;
         BGSoundsStatic = BGSounds;
         SFXSourceStatic = SFXSource;
-        BGSourceStatic2 = BGSource;
+        BGSourceStatic = BGSource;
     }
 
     void Start()
@@ -45,7 +45,7 @@ public class GamePlayMusicScript : MonoBehaviour
 
     public static void PlayBG(int clip)
     {
-        BGSourceStatic2.clip = BGSoundsStatic[clip];
+        BGSourceStatic.clip = BGSoundsStatic[clip];
         StartMusic();
     }
 
@@ -53,13 +53,13 @@ public class GamePlayMusicScript : MonoBehaviour
     {
         if (_PGS.PlayerProgress.IsMusic)
         {
-            BGSourceStatic2.volume = _PGS.PlayerProgress.MusicVolume;
-            BGSourceStatic2.Play();
+            BGSourceStatic.volume = _PGS.PlayerProgress.MusicVolume;
+            BGSourceStatic.Play();
         }
     }
 
     public static void StopMusic()
     {
-        BGSourceStatic2.Pause();
+        BGSourceStatic.Pause();
     }
 }

@@ -701,10 +701,10 @@ public class PlayerCalculations : MonoBehaviour {
 						break;
 					}
 				}
-				GamePlayMusicScript.BGSourceStatic2.Stop ();
+				GamePlayMusicScript.BGSourceStatic.Stop ();
 				GamePlayMusicScript.PlayBG (3);
 			} else {
-				GamePlayMusicScript.BGSourceStatic2.Stop ();
+				GamePlayMusicScript.BGSourceStatic.Stop ();
 				GamePlayMusicScript.PlayBG (2);
 			}
 		}

@@ -1090,11 +1090,11 @@ public class RacerCalculations : MonoBehaviour
 			{
 				// The ghost aims ahead of its recorded point by speed × 0.11 s along its facing.
 				// When it falls more than 4 behind that point, it jumps straight to it.
-				Vector3 vector = mhGhostPosition + base.transform.forward * m_Speed * 0.11f;
-				newPosition = Vector3.MoveTowards(base.transform.position, vector, m_Speed * Time.deltaTime);
-				if ((base.transform.position - vector).magnitude > 4f)
+				Vector3 aimPoint = mhGhostPosition + base.transform.forward * m_Speed * 0.11f;
+				newPosition = Vector3.MoveTowards(base.transform.position, aimPoint, m_Speed * Time.deltaTime);
+				if ((base.transform.position - aimPoint).magnitude > 4f)
 				{
-					newPosition = vector;
+					newPosition = aimPoint;
 				}
 			}
 		}
@@ -1392,19 +1392,19 @@ public class RacerCalculations : MonoBehaviour
 		{
 			return;
 		}
-		float num = 0f;
+		float targetX = 0f;
 		if (!IsAlternatePath)
 		{
 			// Each frame adds ±0.5 of sideways jitter to the target x, so AI karts do not follow
 			// one exact line. The target keeps the kart's own height, so the steering turns only
 			// around the vertical axis.
-			num = PlayerCalculations.waypoints[currentWaypoint].position.x + Random.Range(-0.5f, 0.5f);
-			target = new Vector3(num, base.transform.position.y, PlayerCalculations.waypoints[currentWaypoint].position.z) - base.transform.position;
+			targetX = PlayerCalculations.waypoints[currentWaypoint].position.x + Random.Range(-0.5f, 0.5f);
+			target = new Vector3(targetX, base.transform.position.y, PlayerCalculations.waypoints[currentWaypoint].position.z) - base.transform.position;
 		}
 		else
 		{
-			num = PlayerCalculations.waypointsAlternate[currentWaypoint].position.x + Random.Range(-0.5f, 0.5f);
-			target = new Vector3(num, base.transform.position.y, PlayerCalculations.waypointsAlternate[currentWaypoint].position.z) - base.transform.position;
+			targetX = PlayerCalculations.waypointsAlternate[currentWaypoint].position.x + Random.Range(-0.5f, 0.5f);
+			target = new Vector3(targetX, base.transform.position.y, PlayerCalculations.waypointsAlternate[currentWaypoint].position.z) - base.transform.position;
 		}
 		// Heading is turned directly by slerping the transform at rate 3. It does not steer
 		// through the wheel input.

@@ -121,7 +121,7 @@ public class PlayerCalculations : MonoBehaviour {
 
 		Score = 0;
 		CashEarned = 0;
-		for(int i=0;i<5;i++)
+		for(int i=0;i<isOverTaked.Length;i++)
 		{
 			isOverTaked[i] = false;
 		}
@@ -303,7 +303,7 @@ public class PlayerCalculations : MonoBehaviour {
 			Destroy(mapDotSP);
 			
 			GameObject AS = Instantiate(prefab) as GameObject;
-			AS.name = AINames[UnityEngine.Random.Range(0,14)];
+			AS.name = AINames[UnityEngine.Random.Range(0,AINames.Length)];
 			AS.tag = "AI1";
 			AS.transform.position = startCoords[3];
 			AS.GetComponent<RacerCalculations>().IsAI = true;

@@ -183,7 +183,7 @@ public class PlayerPreferance
         // When a progress file already exists and this is not a reset, owned karts and tracks,
         // unlock flags, tutorial flags and audio settings are left unset here, to be filled by the
         // loaded data.
-        if (!System.IO.File.Exists(@IxlaVel.Gaming.Engine.IO.File.ReplacePath(Application.persistentDataPath) + "/" + _PGS.CurrentProfile.ProgressFileName + ".gpdi") || isCalledFromResetData)
+        if (!System.IO.File.Exists(IxlaVel.Gaming.Engine.IO.File.ReplacePath(Application.persistentDataPath) + "/" + _PGS.CurrentProfile.ProgressFileName + GameEngine.DefaultExtension) || isCalledFromResetData)
         {
             
             Debug.Log("file Not found................");

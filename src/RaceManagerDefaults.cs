@@ -19,9 +19,9 @@ public class RaceManagerDefaults {
     /// </summary>
     public RaceManagerDefaults() {
         // The path is the platform-adjusted persistent data folder, then "/", the profile's
-        // progress file name and the ".gpdi" extension. Renaming the extension or the folder here
-        // makes every existing save look absent, and defaults would be rebuilt over it.
-        if (System.IO.File.Exists (IxlaVel.Gaming.Engine.IO.File.ReplacePath (Application.persistentDataPath) + "/" + _PGS.CurrentProfile.ProgressFileName + ".gpdi"))
+        // progress file name and the save files' extension (".gpdi"). Changing the extension or
+        // the folder makes every existing save look absent, and defaults would be rebuilt over it.
+        if (System.IO.File.Exists (IxlaVel.Gaming.Engine.IO.File.ReplacePath (Application.persistentDataPath) + "/" + _PGS.CurrentProfile.ProgressFileName + GameEngine.DefaultExtension))
             return;
         InitializeTracks ();
     }
